@@ -1,0 +1,9 @@
+/// <summary>
+/// NoneCancel is the zero member, so it is the enum's default value.
+/// </summary>
+public enum CancelMovieAction
+{
+	NoneCancel,
+	CancelOnTap,
+	CancelOnDoubleTap
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+using Core;
+
+/// <summary>
+/// Data for one robot task: the forward and return clips, the trigger element, an optional scroll
+/// position and callbacks.
+/// </summary>
+public class RobotTaskData
+{
+    public CompositionSequence animationForward { get; set; }
+    public CompositionSequence animationReturn { get; set; }
+    public GameElement         trigger { get; set; }
+
+    public Vector2?            scrollPosition { get; set; }
+    public System.Action       onClick { get; set; }
+    public System.Action       onReturned { get; set; }
+}
