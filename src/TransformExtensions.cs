@@ -49,7 +49,7 @@ public static class TransformExtensions
     /// Divides out the parent's scale so lossyScale ends equal to scale; example: parent scale 2
     /// and wanted 4 gives local 2. A zero scale on any axis divides by zero.
     /// </summary>
-    public static void SetGlobalScale(Transform transform, Vector3 scale)
+    public static void SetGlobalScale(this Transform transform, Vector3 scale)
     {
         Vector3 globalS = transform.lossyScale;
         // Uses lossy over local scale to get the parent's contribution per axis.
