@@ -464,7 +464,7 @@ public class AchievementsScreen : Screen
     /// Marks a part as found, reports it to Achievements and slides in a banner after wait seconds.
     /// Calling it again for the same number does nothing, because the flag is already set.
     /// </summary>
-    public static void FindNewAchievementPart(int number, float wait) {
+    public static void FindNewAchievementPart(int number, float wait = 0) {
         if (!GameState.Has("find_achievements_part_" + number)) {
             GameState.Set("find_achievements_part_" + number, true);
 

@@ -2367,7 +2367,7 @@ public class App : MonoBehaviourEx{
 		s_instance.StartCoroutine(s_instance.DoDragItem(sceneTransform, ignorePointAndTap));
 	}
 
-	public static void DragItem(GameElement item, Func<Vector2, bool> onDragFinish, Action<Vector2> onDragAbort, bool ignorePointAndTap = false)
+	public static void DragItem(GameElement item, Func<Vector2, bool> onDragFinish, Action<Vector2> onDragAbort = null, bool ignorePointAndTap = false)
 	{
 		DragItem(item, onDragFinish, onDragAbort, null, ignorePointAndTap);
 	}
@@ -2583,7 +2583,7 @@ public class App : MonoBehaviourEx{
 	{
 	}
 
-	public static void OverrideCursor(Cursor.Type? cursorOverride)
+	public static void OverrideCursor(Cursor.Type? cursorOverride = null)
 	{
 	}
 

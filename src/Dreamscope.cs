@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Actions;
-using Core;
 
 /// <summary>
 /// Static state for the viewing mode; one animation is shown at a time, held in m_currentAnim, and

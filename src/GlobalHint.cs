@@ -72,7 +72,7 @@ public static class GlobalHint
 	/// Only records when Available. A second identical entry for the same scene is skipped by
 	/// Contains.
 	/// </summary>
-	public static void RegisterMiniQuestInfo(string sceneName, string objectName, string readyStateName, bool readyStateValue)
+	public static void RegisterMiniQuestInfo(string sceneName, string objectName, string readyStateName, bool readyStateValue = true)
 	{
 		if (Available)
 		{

@@ -11,6 +11,7 @@ public static class HOState
     public const int State1Complete = (1 << 1); //2
     public const int State2Enabled  = (1 << 2); //4
     public const int State2Complete = (1 << 3); //8
+    public enum States { SearchPass1 = State1Enabled, SearchPass2 = State2Enabled }
 
     public static void ProgressTo(string hoName, int progress)
     {

@@ -2,8 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System;
-using Extensions;
-using Cursor = App.Cursor;
 using Social = UnityEngine.Social;
 
 /// <summary>

@@ -130,6 +130,10 @@ public partial class InventoryPanel : GenericPanel<InventoryPanel>
     {
     }
 
+    private static void GetTitleSeek(ref Vector3 titleSeek)
+    {
+    }
+
     public Tool activeTool { get { return m_activeTool; } }
     public Sprite activeToolIcon { get { return m_activeToolIcon; } }
     public InventorySlot activeToolSlot { get { return m_activeToolSlot; } }
@@ -286,7 +290,7 @@ public partial class InventoryPanel : GenericPanel<InventoryPanel>
         }
     }
     
-    public void LockInventory(MouseResponder responder)
+    public void LockInventory(MouseResponder responder = null)
 	{
 	    AudioSystem.PlaySound("common/inventory_lock");
         GameState.Set("inventory_locked", true);
@@ -295,7 +299,7 @@ public partial class InventoryPanel : GenericPanel<InventoryPanel>
 		btnInventoryLocked.Show();
 	}
 
-    public void UnlockInventory(MouseResponder responder)
+    public void UnlockInventory(MouseResponder responder = null)
 	{
         AudioSystem.PlaySound("common/inventory_unlock");
         GameState.Remove("inventory_locked");

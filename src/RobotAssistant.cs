@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Actions;
-using Core;
 using UnityEngine;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Core;
 
 /// <summary>
 /// Data for one robot task: the forward and return clips, the trigger element, an optional scroll
@@ -12,6 +11,6 @@ public class RobotTaskData
     public GameElement         trigger { get; set; }
 
     public Vector2?            scrollPosition { get; set; }
-    public System.Action       onClick { get; set; }
-    public System.Action       onReturned { get; set; }
+    public Action              onClick { get; set; }
+    public Action              onReturned { get; set; }
 }

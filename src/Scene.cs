@@ -950,7 +950,7 @@ public class Scene : Screen
         return _dialog;
     }
     
-    protected CharacterDialog ShowDialog(Action onFinish, params object[] dialogData)
+    protected CharacterDialog ShowDialog(System.Action onFinish, params object[] dialogData)
     {
         CharacterDialog _dialog = CreateDialog(dialogData);
         _dialog.onFinish += onFinish;
@@ -1157,7 +1157,7 @@ public class Scene : Screen
     /// Builds a postcard sprite for a chapter. The first view of each chapter counts toward
     /// "postcards_shown_count", and the 20th distinct chapter unlocks an achievement part.
     /// </summary>
-    protected virtual void ShowPostCard(string chapter, Action onFinish)
+    protected virtual void ShowPostCard(string chapter, Action onFinish = null)
     {
         if (!GameState.Has("postcard_" + chapter + "_shown"))
         {

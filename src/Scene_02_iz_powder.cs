@@ -1,5 +1,5 @@
 using UnityEngine;
-using Cursor = UnityEngine.Cursor;
+using Cursor = global::Cursor;
 using Task = LevelBase.Task;
 
 /// <summary>

@@ -361,10 +361,10 @@ public class Scene_02_zoom_book : MinigameScene
 
                 m_pages[count].RunAction(
                     Sequence.Create(
-                        FadeOut.Create(0.2f),
+                        Actions.FadeOut.Create(0.2f),
                         CallFunc.Create(() =>
                         {
-                            m_pages[count + 1].RunAction(Sequence.Create(FadeIn.Create(0.2f),
+                            m_pages[count + 1].RunAction(Sequence.Create(Actions.FadeIn.Create(0.2f),
                                 CallFunc.Create(() =>
                                 {
                                     count++;
@@ -412,10 +412,10 @@ public class Scene_02_zoom_book : MinigameScene
             m_zoneNextPage.Hide();
                 m_pages[count].RunAction(
                     Sequence.Create(
-                        FadeOut.Create(0.2f),
+                        Actions.FadeOut.Create(0.2f),
                         CallFunc.Create(() =>
                         {
-                            m_pages[count - 1].RunAction(Sequence.Create(FadeIn.Create(0.2f),
+                            m_pages[count - 1].RunAction(Sequence.Create(Actions.FadeIn.Create(0.2f),
                                 CallFunc.Create(() =>
                                 {
                                     count--;
@@ -585,7 +585,7 @@ public class Scene_02_zoom_book : MinigameScene
 
                 // Hides the page at count before fading in page 0.
                 m_pages[count].opacity = 0;
-                m_pages[0].RunAction(Sequence.Create(FadeIn.Create(0.2f), CallFunc.Create(() =>
+                m_pages[0].RunAction(Sequence.Create(Actions.FadeIn.Create(0.2f), CallFunc.Create(() =>
                     {
                         Debug.Log("working with active zone");
                     })

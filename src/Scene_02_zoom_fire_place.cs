@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using Actions;
-using Visual;
 
 public class Scene_02_zoom_fire_place : ZoomSceneTall 
 {

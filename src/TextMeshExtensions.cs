@@ -1,14 +1,16 @@
+global using Synergy.DevKit;
 using UnityEngine;
 using System;
 using System.Collections.Generic;
 
+namespace Synergy.DevKit {
 public static class TextMeshExtensions
 {
 
     /// <summary>
     /// Wraps first, then shrinks only when a positive height is given.
     /// </summary>
-    public static void AlignWords(TextMesh tm, float width, float height) {
+    public static void AlignWords(this TextMesh tm, float width, float height) {
         AlignWords(tm, width);
         if (height > 0)
             AlignTextSize(tm, width, height);
@@ -59,7 +61,7 @@ public static class TextMeshExtensions
         tm.transform.localScale = scale;
     }
 
-    public static void AlignWords(TextMesh tm, float width) { 
+    public static void AlignWords(this TextMesh tm, float width) { 
         AlignWords(tm, width, string.Empty);
     }
 
@@ -68,7 +70,7 @@ public static class TextMeshExtensions
     /// </summary>
     public static Action<TextMesh, float, string> LANG_PARSER = DoParseLatin;
 
-    public static void AlignWords(TextMesh tm, float width, string textOnEnter)
+    public static void AlignWords(this TextMesh tm, float width, string textOnEnter)
     {
         /** 1 **/
         Vector3 scale = tm.transform.localScale;
@@ -170,7 +172,7 @@ public static class TextMeshExtensions
         tm.text = line;
     }
 
-    public static TextMesh CreateTextMesh(string text, string fontName, float fontSize, bool format, float width, string textOnEnter = "")
+    public static TextMesh CreateTextMesh(string text, string fontName, float fontSize = 10, bool format = false, float width = 0f, string textOnEnter = "")
     {
         // Returns null when the font is missing from Resources/gui/font.
         Font asset = (Font)Resources.Load("gui/font/" + fontName);
@@ -201,4 +203,5 @@ public static class TextMeshExtensions
         
         return tm;
     }
+}
 }

@@ -326,7 +326,7 @@ public class ToolFoundScreen : Screen {
             IngameMenuScreen.DoShow();
     }
 
-    public static void Show(Tool tool, Action<ToolFoundScreen> onFinishCallback) {
+    public static void Show(Tool tool, Action<ToolFoundScreen> onFinishCallback = null) {
         DoShow(tool, onFinishCallback);
     }
 

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Jalvanex;
 
 /// <summary>
 /// Globe body: a click on its sphere collider raises OnMeshCast, and RotateBy spins the container

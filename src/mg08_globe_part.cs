@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Jalvanex;
 
 /// <summary>
 /// One clickable country on the globe, with its own material so it can be lit on its own.

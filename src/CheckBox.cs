@@ -1,0 +1,39 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// A button that turns its Value over on each click; frame 0 shows it off, frame 1 on. onChange
+/// follows every change of Value, by click or by code.
+/// </summary>
+public class CheckBox : Button
+{
+    public Action<CheckBox> onChange;
+
+    [SerializeField] bool m_value = false;
+
+    public bool Value
+    {
+        get { return m_value; }
+        set
+        {
+            if (m_value != value)
+            {
+                m_value = value;
+                UpdateFrame();
+                if (onChange != null) onChange(this);
+            }
+        }
+    }
+
+    public override void ClickAction(Vector2 mp)
+    {
+        if (m_enabled)
+            Value = !m_value;
+        base.ClickAction(mp);
+    }
+
+    protected override void UpdateFrame()
+    {
+        frame = m_value ? 1 : 0;
+    }
+}

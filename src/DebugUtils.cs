@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public static class DebugUtils {
+  public static void Log(object message) { Debug.Log(message); }
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public static class InternetReachability {
+  public static bool ConnectedToInternet() { return Application.internetReachability != NetworkReachability.NotReachable; }
+}

@@ -1,0 +1,102 @@
+// The host's part of the engine stand-in: starts the first scene of src/scenes.txt and runs frames of 1/30 s,
+// driven by a script of commands (wait, move, click, key, type, tree, quit).
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+
+static class Program
+{
+    static int Main(string[] args)
+    {
+        string script = null, level = null;
+        for (int i = 0; i < args.Length; i++)
+        {
+            if (args[i] == "--data") Application.SetPersistentDataPath(args[++i]);
+            else if (args[i] == "--level") level = args[++i];
+            else script = args[i];
+        }
+        if (level != null)
+            Type.GetType("App, Assembly-CSharp").GetField("SkipLevelLoading").SetValue(null, true);
+        Application.LoadFirstScene();
+        if (level != null) Application.LoadLevelAdditive(level);
+        Engine.Step();
+
+        TextReader input = script == null || script == "-" ? System.Console.In : new StreamReader(script);
+        string line;
+        while (!Application.quitRequested && (line = input.ReadLine()) != null)
+        {
+            string[] words = line.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0 || words[0].StartsWith("#")) continue;
+            string rest = words.Length > 1 ? words[1] : "";
+            switch (words[0])
+            {
+                case "wait": Frames(int.Parse(rest)); break;
+                case "move": UnityEngine.Input.MoveMouse(Point(rest)); Frames(1); break;
+                case "click": Click(rest); break;
+                case "key": UnityEngine.Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), rest, true)); Frames(2); break;
+                case "type": UnityEngine.Input.TypeText(rest); Frames(1); break;
+                case "tree": Tree(); break;
+                case "quit": return 0;
+                default: System.Console.WriteLine("unknown command: " + line); break;
+            }
+        }
+        return 0;
+    }
+
+    static void Frames(int count)
+    {
+        for (int i = 0; i < count && !Application.quitRequested; i++) Engine.Step();
+    }
+
+    static Vector2 Point(string text)
+    {
+        string[] xy = text.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        return new Vector2(float.Parse(xy[0]), float.Parse(xy[1]));
+    }
+
+    // "click X Y" in screen pixels, or "click NAME": the centre of the active object of that name.
+    static void Click(string target)
+    {
+        Vector2 at;
+        if (char.IsDigit(target[0]) || target[0] == '-') at = Point(target);
+        else
+        {
+            GameObject go = Engine.objects.FirstOrDefault(o => o.activeInHierarchy && o.name == target);
+            if (go == null) { System.Console.WriteLine("no active object named " + target); return; }
+            Collider collider = go.GetComponent<Collider>();
+            Vector3 centre = collider != null ? collider.bounds.center : go.transform.position;
+            at = ToScreen(centre);
+        }
+        UnityEngine.Input.MoveMouse(at);
+        Frames(1);
+        UnityEngine.Input.SetMouseButton(0, true);
+        Frames(1);
+        UnityEngine.Input.SetMouseButton(0, false);
+        Frames(2);
+    }
+
+    // The inverse of App.mousePosition: world units are the game's reference pixels.
+    static Vector2 ToScreen(Vector3 world)
+    {
+        float x = world.x;
+        if (App.screenSize != UI.viewSize)
+            x = (x - (App.ScreenWidth - UI.viewSize.x) / 2f) * App.ScreenWidth / UI.viewSize.x;
+        return new Vector2(x * UnityEngine.Screen.width / App.ScreenWidth, world.y * UnityEngine.Screen.height / App.ScreenHeight);
+    }
+
+    static void Tree()
+    {
+        object stack = Type.GetType("App, Assembly-CSharp")?.GetProperty("screenStack")?.GetValue(null);
+        object top = stack?.GetType().GetMethod("Top").Invoke(stack, null);
+        System.Console.WriteLine("top screen: " + (top == null ? "none" : ((UnityEngine.Object)top).name));
+        foreach (GameObject root in Engine.roots.Where(o => o.activeInHierarchy)) Print(root.transform, 0);
+    }
+
+    static void Print(Transform t, int depth)
+    {
+        System.Console.WriteLine(new string(' ', depth * 2) + t.name);
+        foreach (Transform child in t)
+            if (child.gameObject.activeInHierarchy) Print(child, depth + 1);
+    }
+}
