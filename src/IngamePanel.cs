@@ -1639,6 +1639,16 @@ public class IngamePanel : MouseResponder
     /// Public close is immediate: the tip snaps to its hidden place and the timer is destroyed if
     /// there is one.
     /// </summary>
+    public static void Show<T>() where T : GenericPanel<T>
+    {
+        GenericPanel<T>.Show();
+    }
+
+    public static void Hide<T>() where T : GenericPanel<T>
+    {
+        GenericPanel<T>.Hide();
+    }
+
     public static void HideTip()
     {
         if (s_instance != null)

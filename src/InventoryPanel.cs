@@ -1026,6 +1026,23 @@ public partial class InventoryPanel : GenericPanel<InventoryPanel>
     /// Returns true only if a tool was in hand. goBack sends the icon back to its slot. When goBack
     /// is false, the inventory is reloaded, but only for a complete tool without a zoom.
     /// </summary>
+    /// <summary>
+    /// Drops the tool in hand at once; forever uses it up, so it leaves the inventory. The drop
+    /// makes no sound either way. onDropped runs once the tool is out of hand.
+    /// </summary>
+    public bool DropActiveTool(bool isSilent, bool forever, Action onDropped = null)
+    {
+        Tool tool = m_activeTool;
+        if (forever && tool != null)
+            tool.state = Tool.State.NO;
+        bool dropped = DropActiveTool(!forever, false);
+        if (forever && tool != null)
+            Reload();
+        if (onDropped != null)
+            onDropped();
+        return dropped;
+    }
+
     public bool DropActiveTool(bool goBack = true, bool dynamically = true)
     {
         if (m_activeTool != null) {

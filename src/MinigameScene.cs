@@ -5,6 +5,27 @@ using Analytics;
 
 public class MinigameScene: Scene
 {
+    /// <summary>
+    /// The minigame's sounds by what they mark ("win", "update_field", ...), found in the folder of
+    /// the scene's chapter.
+    /// </summary>
+    protected class SoundNames
+    {
+        private readonly string m_folder;
+        public SoundNames(string folder) { m_folder = folder; }
+        public string this[string key] { get { return m_folder + "/" + key; } }
+    }
+
+    protected SoundNames m_sounds { get { return new SoundNames(name.Split('_')[0]); } }
+
+    protected CompositionSequence PlayAnimWithSound(CompositionSequence anim, string sound, bool loop)
+    {
+        anim.Show();
+        anim.Play();
+        PlaySound(sound, loop);
+        return anim;
+    }
+
     const string notReadyToPlayName = "_notReadyToPlay";
 
     /// <summary>

@@ -14,6 +14,8 @@ public static class RobotAssistant
         Deactivation,
         Active,
         Activation,
+        // The names the scenes read for a robot that is not at work.
+        sleep = Deactive, wait = Deactive, Idle = Deactive, Disabled = Deactive,
     }
 
     private const string ROBOT_PORTAL_KEY = "robot_portal";

@@ -963,7 +963,7 @@ public class Scene : Screen
     /// scrolling, and parents the card to a temporary container. The onFinish chain built here
     /// undoes all of it, so only one postcard may be open at a time.
     /// </summary>
-    protected virtual void ShowPostCard(GameElement postcard, Action onFinish)
+    protected virtual void ShowPostCard(GameElement postcard, Action onFinish = null)
     {
         DebugUtils.Log("setting vectors");
         Vector2 savedScale = scale;
@@ -1254,7 +1254,7 @@ public class Scene : Screen
     /// start position and active, activating or interactive. Full start and end animations are used
     /// when both are given, otherwise the 2-second move fallback.
     /// </summary>
-    public AnimatedTriggerTask AddRobotTriggerTask(MouseResponder trigger, Action<Task> callback, CompositionSequence animationForward, CompositionSequence animationBack, Action onClick, Action onReturned, Vector2? scrollPosition = null)
+    public AnimatedTriggerTask AddRobotTriggerTask(MouseResponder trigger, Action<Task> callback = null, CompositionSequence animationForward = null, CompositionSequence animationBack = null, Action onClick = null, Action onReturned = null, Vector2? scrollPosition = null)
     {
         RobotTaskData _taskData = new RobotTaskData {
             animationForward = animationForward,
@@ -3845,7 +3845,7 @@ public class Scene : Screen
     /// <summary>
     /// Clicks on the trigger go to ClickOnToolZone, which handles touch-screen navigation cursors.
     /// </summary>
-    public ApplyToolTask AddApplyToolTask(string toolName, GameElement trigger, Action<Task> callback, Cursor.Type cursor, bool multiuse = false)
+    public ApplyToolTask AddApplyToolTask(string toolName, GameElement trigger, Action<Task> callback, Cursor.Type cursor, bool multiuse = false, bool enabledHint = true)
     {
         if ((trigger != null))
         {
@@ -3872,7 +3872,8 @@ public class Scene : Screen
                     m_activeTasks.Add(trigger.name, _newTaskList);
                 }
                 _newTaskList.Add(_newTask);
-                AddAttractionStar(trigger);
+                if (enabledHint)
+                    AddAttractionStar(trigger);
             }
             return _newTask;
         }
@@ -3903,7 +3904,10 @@ public class Scene : Screen
         return AddApplyToolTask(toolName, GetObject<GameElement>(triggerName), callback, Cursor.Type.Zoom, multiuse);
     }
     
-    public ApplyToolTask AddApplyToolTask(string toolName, GameElement trigger, Action<Task> callback, bool multiuse = false)
+    /// <summary>
+    /// The applied tool is dropped, as every apply-tool task does; no scene keeps it in hand.
+    /// </summary>
+    public ApplyToolTask AddApplyToolTask(string toolName, GameElement trigger, Action<Task> callback, bool multiuse = false, bool keepDraggable = false)
     {
         return AddApplyToolTask(toolName, trigger, callback, Cursor.Type.Apply, multiuse);
     }

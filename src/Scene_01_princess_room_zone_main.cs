@@ -239,7 +239,7 @@ public class Scene_01_princess_room_zone_main : QuestScene
                 });
                 // Delegate.Combine keeps any onFinish handler PlayMovie already set instead of
                 // replacing it.
-                movie.onFinish = (Action)System.Delegate.Combine(movie.onFinish, new Action(delegate {
+                movie.onFinish = (System.Action)System.Delegate.Combine(movie.onFinish, new System.Action(delegate {
                     if (AppState.SetIfNot("0057_video_2_end", true))
                     {
                         DebugUtils.Log("flurry event: 0057_video_2_end");
@@ -289,7 +289,7 @@ public class Scene_01_princess_room_zone_main : QuestScene
             Movie movie = PlayMovie("01_king_talk", 12f, "01_king_talk.srt", delegate {
                 PlayVoice("01/01_king_talk_voice");
             });
-            movie.onFinish = (Action)System.Delegate.Combine(movie.onFinish, new Action(delegate {
+            movie.onFinish = (System.Action)System.Delegate.Combine(movie.onFinish, new System.Action(delegate {
                 if (Tutorial.isComplete != true && tutorial != null && tutorial.m_display != null)
                 {
                     tutorial.ShowTutorial();

@@ -283,7 +283,7 @@ public class Scene_04_square_zone_main : QuestScene
 				{
 					PlaySound("04/04_cutscene_otravitel");
 				});
-				movie.onFinish = (Action)Delegate.Combine(movie.onFinish, (Action)delegate
+				movie.onFinish = (System.Action)Delegate.Combine(movie.onFinish, (System.Action)delegate
 				{
 					if ((bool)IngamePanel.instance)
 					{

@@ -97,7 +97,7 @@ public class Scene_05_mg_bronelom_consructor : MinigameScene
 
 			// Restores placement from save so Move can snap finished pieces into place instead of
 			// making them draggable.
-			m_items[i].GetComponent<mg_05_item>().IsEndPos = GameState.Get("05_mg_item_" + i, false);
+			m_items[i].GetComponent<mg_05_item>().IsEndPos = (bool)GameState.Get("05_mg_item_" + i, false);
 		}
 
 		AddApplyToolTask("04_part_jim", m_zoneApplyPartJim, (task) =>

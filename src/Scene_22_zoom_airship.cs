@@ -28,7 +28,7 @@ public class Scene_22_zoom_airship : QuestScene
 				this.PlaySound("22/22_cutscene", false);
 			});
 			Movie movie2 = movie1;
-			movie2.onFinish = (Action)Delegate.Combine(movie2.onFinish, new Action(() =>
+			movie2.onFinish = (System.Action)Delegate.Combine(movie2.onFinish, new System.Action(() =>
 			{
 				// Goals and the played flag are set only when the panel exists; without it the
 				// movie plays again next time.

@@ -132,7 +132,7 @@ public class ZoomScene : Scene
     /// while the zoom itself is faded out. The restore callbacks are appended after the caller's
     /// onFinish, so they run after it.
     /// </summary>
-    protected override void ShowPostCard(GameElement postcard, Action onFinish)
+    protected override void ShowPostCard(GameElement postcard, Action onFinish = null)
     {
         FadeOutAndStayThere();
         m_fade.z = 0;
