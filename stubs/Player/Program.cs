@@ -5,46 +5,62 @@ using System.IO;
 using System.Linq;
 using UnityEngine;
 
-static class Program
+public static class Player
 {
     static int Main(string[] args)
     {
-        string script = null, level = null;
+        string script = null, data = null, level = null;
         for (int i = 0; i < args.Length; i++)
         {
-            if (args[i] == "--data") Application.SetPersistentDataPath(args[++i]);
+            if (args[i] == "--data") data = args[++i];
             else if (args[i] == "--level") level = args[++i];
             else script = args[i];
         }
-        if (level != null)
-            Type.GetType("App, Assembly-CSharp").GetField("SkipLevelLoading").SetValue(null, true);
-        Application.LoadFirstScene();
-        if (level != null) Application.LoadLevelAdditive(level);
-        Engine.Step();
-
+        Start(data, level);
         TextReader input = script == null || script == "-" ? System.Console.In : new StreamReader(script);
         string line;
         while (!Application.quitRequested && (line = input.ReadLine()) != null)
-        {
-            string[] words = line.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
-            if (words.Length == 0 || words[0].StartsWith("#")) continue;
-            string rest = words.Length > 1 ? words[1] : "";
-            switch (words[0])
-            {
-                case "wait": Frames(int.Parse(rest)); break;
-                case "move": UnityEngine.Input.MoveMouse(Point(rest)); Frames(1); break;
-                case "click": Click(rest); break;
-                case "key": UnityEngine.Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), rest, true)); Frames(2); break;
-                case "type": UnityEngine.Input.TypeText(rest); Frames(1); break;
-                case "tree": Tree(); break;
-                case "quit": return 0;
-                default: System.Console.WriteLine("unknown command: " + line); break;
-            }
-        }
+            if (!Run(line)) break;
         return 0;
     }
 
-    static void Frames(int count)
+    /// <summary>
+    /// A fresh start of the game: the save folder (null keeps the default) and the level to play as
+    /// the editor plays one scene (null starts from the publisher logo).
+    /// </summary>
+    public static void Start(string dataDir, string level)
+    {
+        Engine.Reset();
+        if (dataDir != null) Application.SetPersistentDataPath(dataDir);
+        App.SkipLevelLoading = level != null;
+        Application.LoadFirstScene();
+        if (level != null) Application.LoadLevelAdditive(level);
+        Engine.Step();
+    }
+
+    /// <summary>
+    /// Runs one script command; false when it is quit.
+    /// </summary>
+    public static bool Run(string line)
+    {
+        string[] words = line.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
+        if (words.Length == 0 || words[0].StartsWith("#")) return true;
+        string rest = words.Length > 1 ? words[1] : "";
+        switch (words[0])
+        {
+            case "wait": Frames(int.Parse(rest)); break;
+            case "move": UnityEngine.Input.MoveMouse(Point(rest)); Frames(1); break;
+            case "click": Click(rest); break;
+            case "key": UnityEngine.Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), rest, true)); Frames(2); break;
+            case "type": UnityEngine.Input.TypeText(rest); Frames(1); break;
+            case "tree": Tree(); break;
+            case "quit": return false;
+            default: System.Console.WriteLine("unknown command: " + line); break;
+        }
+        return true;
+    }
+
+    public static void Frames(int count)
     {
         for (int i = 0; i < count && !Application.quitRequested; i++) Engine.Step();
     }
@@ -62,11 +78,10 @@ static class Program
         if (char.IsDigit(target[0]) || target[0] == '-') at = Point(target);
         else
         {
-            GameObject go = Engine.objects.FirstOrDefault(o => o.activeInHierarchy && o.name == target);
+            GameObject go = Engine.objects.LastOrDefault(o => o.activeInHierarchy && o.name == target);
             if (go == null) { System.Console.WriteLine("no active object named " + target); return; }
             Collider collider = go.GetComponent<Collider>();
-            Vector3 centre = collider != null ? collider.bounds.center : go.transform.position;
-            at = ToScreen(centre);
+            at = ToScreen(collider != null ? collider.bounds.center : go.transform.position);
         }
         UnityEngine.Input.MoveMouse(at);
         Frames(1);
@@ -87,9 +102,8 @@ static class Program
 
     static void Tree()
     {
-        object stack = Type.GetType("App, Assembly-CSharp")?.GetProperty("screenStack")?.GetValue(null);
-        object top = stack?.GetType().GetMethod("Top").Invoke(stack, null);
-        System.Console.WriteLine("top screen: " + (top == null ? "none" : ((UnityEngine.Object)top).name));
+        Screen top = App.screenStack.Top();
+        System.Console.WriteLine("top screen: " + (top == null ? "none" : top.name));
         foreach (GameObject root in Engine.roots.Where(o => o.activeInHierarchy)) Print(root.transform, 0);
     }
 
