@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// A button that turns its Value over on each click; frame 0 shows it off, frame 1 on. onChange
-/// follows every change of Value, by click or by code.
+/// follows a click; a Value set by code raises nothing (the mode boxes set each other).
 /// </summary>
 public class CheckBox : Button
 {
@@ -20,7 +20,6 @@ public class CheckBox : Button
             {
                 m_value = value;
                 UpdateFrame();
-                if (onChange != null) onChange(this);
             }
         }
     }
@@ -28,7 +27,10 @@ public class CheckBox : Button
     public override void ClickAction(Vector2 mp)
     {
         if (m_enabled)
+        {
             Value = !m_value;
+            if (onChange != null) onChange(this);
+        }
         base.ClickAction(mp);
     }
 

@@ -109,7 +109,8 @@ public static class Player
 
     static void Print(Transform t, int depth)
     {
-        System.Console.WriteLine(new string(' ', depth * 2) + t.name);
+        TextMesh text = t.GetComponent<TextMesh>();
+        System.Console.WriteLine(new string(' ', depth * 2) + t.name + (text != null && text.text != "" ? " \"" + text.text + "\"" : ""));
         foreach (Transform child in t)
             if (child.gameObject.activeInHierarchy) Print(child, depth + 1);
     }
