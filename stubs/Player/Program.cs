@@ -3,10 +3,13 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 
 public static class Player
 {
+    static bool s_started;
+
     static int Main(string[] args)
     {
         string script = null, data = null, level = null;
@@ -31,11 +34,26 @@ public static class Player
     public static void Start(string dataDir, string level)
     {
         Engine.Reset();
+        if (s_started) ResetStatics();
+        s_started = true;
         if (dataDir != null) Application.SetPersistentDataPath(dataDir);
         App.SkipLevelLoading = level != null;
         Application.LoadFirstScene();
         if (level != null) Application.LoadLevelAdditive(level);
         Engine.Step();
+    }
+
+    // The game's registries as a new process starts them: its static collections emptied (a type
+    // initializer cannot run twice).
+    static void ResetStatics()
+    {
+        foreach (Type type in typeof(App).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters))
+            foreach (FieldInfo f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                if (!f.IsLiteral && !f.FieldType.IsArray && typeof(System.Collections.IEnumerable).IsAssignableFrom(f.FieldType) && f.FieldType != typeof(string))
+                {
+                    object collection = f.GetValue(null);
+                    if (collection != null) f.FieldType.GetMethod("Clear", Type.EmptyTypes)?.Invoke(collection, null);
+                }
     }
 
     /// <summary>
