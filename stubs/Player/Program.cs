@@ -34,7 +34,12 @@ public static class Player
         if (dataDir != null) Application.SetPersistentDataPath(dataDir);
         App.SkipLevelLoading = level != null;
         Application.LoadFirstScene();
-        if (level != null) Application.LoadLevelAdditive(level);
+        if (level != null)
+        {
+            // As in the editor, a level played alone plays with a profile: the saved one, else a new one.
+            if (Profiles.current == null) Profiles.AddProfile("player", true);
+            Application.LoadLevelAdditive(level);
+        }
         Engine.Step();
     }
 
