@@ -84,7 +84,8 @@ public class MainMenuTests : GameTest
     public void ContinueGoesBackToTheProfilesLastLevel()
     {
         StartAs("Anna");
-        Profiles.current.options.gameType = 0;
+        Profiles.current.options.gameType = 2;
+        Profiles.current.options.showTutorial = false;
         Profiles.current.lastLevel = "01_princess_room";
         Profiles.current.Save();
         Start();
