@@ -1,0 +1,135 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class HiddenObjectTests : GameTest
+{
+    // The scene file's layout: blank art all sits at the origin, so each test spreads out what it clicks.
+    static GameElement Place(string name, float x, float y)
+    {
+        GameElement e = Engine.objects.Last(o => o.name == name).GetComponent<GameElement>();
+        e.transform.position = new Vector3(x, y, e.transform.position.z);
+        return e;
+    }
+
+    static Color TextColor(int i)
+    {
+        return Engine.objects.Last(o => o.name == "m_texts[" + i + "]").GetComponent<TextMesh>().renderer.material.color;
+    }
+
+    static int Turns(GameObject piece)
+    {
+        return ((int)Mathf.Round(piece.GetComponent<Sprite>().angle / 90f) % 4 + 4) % 4;
+    }
+
+    [Fact]
+    public void ListSceneCrossesOffFoundItemsResetsOnAWrongOneAndGivesItsReward()
+    {
+        Start("109_ho");
+        Run("wait 5");
+        for (int i = 0; i < 12; i++)
+            Place("m_itemsTrue[" + i + "]", 150 + i * 140, 700);
+        Place("m_itemsFalse[0]", 300, 450);
+        Place("m_zoneFindKirka", 900, 500);
+
+        Run("click m_itemsTrue[0]", "click m_itemsTrue[1]");
+        Assert.Equal(Color.gray, TextColor(0));
+        Assert.Equal(Color.white, TextColor(2));
+        Assert.False(Place("m_itemsTrue[1]", 290, 700).visible);
+
+        Run("click m_itemsFalse[0]");
+        Assert.Equal(Color.white, TextColor(0));
+        Assert.True(Place("m_itemsTrue[1]", 290, 700).visible);
+
+        for (int i = 0; i < 12; i++)
+            Run("click m_itemsTrue[" + i + "]");
+        Run("wait 5");
+        Assert.True(GameState.Has("109_ho_part_solved"));
+        Run("click m_zoneFindKirka", "wait 5");
+        Assert.True(Tools.Have("109_mine_pick"));
+        Assert.Equal("tool_found_screen", App.screenStack.Top().name);
+        Assert.Empty(errors);
+    }
+
+    [Fact]
+    public void SymbolSceneFillsItsSlotsWithPiecesAndUsesTheWholeItem()
+    {
+        Start("01_ho");
+        Run("wait 5");
+        for (int i = 0; i < 8; i++)
+            Place("m_slots[" + i + "]", 400 + i * 130, 80);
+        for (int i = 0; i < 5; i++)
+            Place("m_layerNeedles[" + i + "]", 200 + i * 150, 600);
+        Place("m_applyNeedles", 1400, 500);
+        SymbolHOPanel panel = GenericPanel<SymbolHOPanel>.instance;
+        SymbolHOSlot slot = panel.slots[0];
+        Assert.Equal("01_needle,01_keys,01_corkscrew_handle,01_pincers,01_box_handle,01_scissors,01_head",
+            string.Join(",", panel.slots.Where(s => s.item != null).Select(s => s.item.name)));
+
+        Run("click m_layerNeedles[0]", "click m_layerNeedles[1]", "wait 30");
+        Assert.Equal("item_01_needle,piece_01_needle_1,piece_01_needle_2",
+            string.Join(",", slot.GetComponentsInChildren<Sprite>().Skip(1).Select(s => s.name)));
+        for (int i = 2; i < 5; i++)
+            Run("click m_layerNeedles[" + i + "]");
+        Run("wait 30");
+        Assert.Equal("item_01_needle", string.Join(",", slot.GetComponentsInChildren<Sprite>().Skip(1).Select(s => s.name)));
+
+        Run("click m_slots[0]", "click m_applyNeedles", "wait 10");
+        Assert.True(GameState.Has("01_ho_needles_used"));
+        Assert.Equal("01_keys", panel.slots[0].item.name);
+        Assert.True(Place("m_layerCorkscrewHandle[0]", 700, 300).visible);
+        Assert.Empty(errors);
+    }
+
+    [Fact]
+    public void MinigameTurnsAPieceAQuarterAClickAndTheSolvedBoardCompletesIt()
+    {
+        Start("28_mg_secret");
+        Run("wait 5");
+        GameObject[] pieces = Engine.objects.Where(o => o.name.StartsWith("m_pieces[")).ToArray();
+        for (int i = 0; i < pieces.Length; i++)
+        {
+            pieces[i].name = "piece" + i;
+            Place("piece" + i, 200 + i * 250, 600);
+        }
+        int before = Turns(pieces[0]);
+        Run("click piece0", "wait 10");
+        Assert.Equal((before + 1) % 4, Turns(pieces[0]));
+
+        for (int i = 0; i < pieces.Length; i++)
+        {
+            while (Turns(pieces[i]) != 0)
+                Run("click piece" + i, "wait 10");
+            if (i == 1)
+            {
+                Run("wait 60");
+                Assert.True(GameState.Has("28_mg_puzzle_0_complete"));
+                Assert.False(GameState.Has("28_mg_secret_complete"));
+            }
+        }
+        Run("wait 60");
+        Assert.True(GameState.Has("28_mg_secret_complete"));
+        Assert.True(Tools.Have("28_perfocard"));
+        Assert.Equal("tool_found_screen", App.screenStack.Top().name);
+        Assert.Empty(errors);
+    }
+
+    [Fact]
+    public void MinigameSkipWorksOnlyAfterItsCooldownAndOnceConfirmed()
+    {
+        Start("28_mg_secret");
+        Run("wait 5");
+        Place("m_skipButton", 1700, 100);
+        Run("click m_skipButton", "wait 5");
+        Assert.Equal("28_mg_secret", App.screenStack.Top().name);
+
+        Run("wait " + (int)(MinigamePanel.s_skipCooldownTime * 30), "click m_skipButton", "wait 5");
+        Assert.Equal("yesno_dialog", App.screenStack.Top().name);
+        Place("m_btnOk", 800, 400);
+        Run("click m_btnOk", "wait 5");
+        Assert.True(GameState.Has("28_mg_secret_complete"));
+        Assert.True(Tools.Have("28_perfocard"));
+        Assert.Equal("tool_found_screen", App.screenStack.Top().name);
+        Assert.Empty(errors);
+    }
+}
