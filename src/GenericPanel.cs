@@ -3,7 +3,6 @@ using UnityEngine;
 /// <summary>
 /// A panel that exists once (the in-game, inventory, hidden-object, symbol and minigame panels): the
 /// derived panel sets s_instance when it wakes, and the static Show and Hide act on that instance.
-/// A hidden panel is a disabled behaviour: it neither starts nor updates until it is shown.
 /// </summary>
 public class GenericPanel<T> : MonoBehaviourEx where T : GenericPanel<T>
 {
@@ -29,12 +28,10 @@ public class GenericPanel<T> : MonoBehaviourEx where T : GenericPanel<T>
     public virtual void ShowThis()
     {
         m_visible = true;
-        enabled = true;
     }
 
     public virtual void HideThis()
     {
         m_visible = false;
-        enabled = false;
     }
 }
