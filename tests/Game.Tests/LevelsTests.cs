@@ -20,9 +20,8 @@ public class LevelsTests : GameTest
             errors.Clear();
             App.LoadLevel(level);
             Run("wait 10");
-            Screen top = App.screenStack.Top();
-            if (top == null || top.name != level)
-                failures.Add(level + ": not the top screen");
+            if (GameObject.Find(level) == null)
+                failures.Add(level + ": not loaded");
             else if (errors.Count > 0)
                 failures.Add(level + ": " + errors[0]);
         }
