@@ -39,9 +39,12 @@ public static class Player
         if (dataDir != null) Application.SetPersistentDataPath(dataDir);
         App.SkipLevelLoading = level != null;
         Application.LoadFirstScene();
-        // The editor plays a level with the profile saved before; a fresh save folder gets one.
-        if (level != null && Profiles.current == null) Profiles.AddProfile("player", true);
-        if (level != null) Application.LoadLevelAdditive(level);
+        if (level != null)
+        {
+            // As in the editor, a level played alone plays with a profile: the saved one, else a new one.
+            if (Profiles.current == null) Profiles.AddProfile("player", true);
+            Application.LoadLevelAdditive(level);
+        }
         Engine.Step();
     }
 
