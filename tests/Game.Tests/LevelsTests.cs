@@ -14,6 +14,7 @@ public class LevelsTests : GameTest
         List<string> levels = Levels.List().Keys.Where(table.Contains).ToList();
         Assert.NotEmpty(levels);
         Start(levels[0]);
+        Profiles.current.options.showTutorial = false;
         List<string> failures = new List<string>();
         foreach (string level in levels)
         {
