@@ -1,0 +1,205 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Playing a location from the player: travel, tools and inventory, hint, goals, pause and save.
+/// </summary>
+public class PlayTests : GameTest
+{
+    float m_z = -7000f;
+
+    // A player's save: a profile with a game mode chosen; then the level, as the editor plays it.
+    void Play(string level)
+    {
+        Application.SetPersistentDataPath(dataDir);
+        Profiles.Load();
+        Profiles.AddProfile("player", true);
+        Profiles.current.options.gameType = 0;
+        Profiles.Save();
+        Start(level);
+        Run("wait 30");
+    }
+
+    // The blank scenes have no layout: what the player points at is put on a spot of its own, in
+    // front of what was put before, with a hit box if its scene gave it none.
+    void Lay(string name, float x, float y)
+    {
+        GameObject go = Engine.objects.Last(o => o.activeInHierarchy && o.name == name);
+        go.transform.position = new Vector3(x, y, m_z -= 10f);
+        if (go.GetComponent<Collider>() == null)
+            go.AddComponent<BoxCollider>().size = new Vector3(64f, 64f, 1f);
+    }
+
+    // A touch screen: the first tap on a way out shows where it leads, the second goes.
+    void Click(string name, float x, float y, int taps = 1)
+    {
+        Lay(name, x, y);
+        for (int i = 0; i < taps; i++)
+            Run("click " + name);
+    }
+
+    void Give(string tool)
+    {
+        Tools.Add(tool);
+        InventoryPanel.Reload();
+        Run("wait 2");
+    }
+
+    InventorySlot SlotOf(string tool)
+    {
+        return InventoryPanel.instance.slots.Find(s => s.tool != null && s.tool.name == tool);
+    }
+
+    void Take(string tool)
+    {
+        Click(SlotOf(tool).name, 300f, 300f);
+    }
+
+    void DeclineTutorial()
+    {
+        Click("m_btnCancel", 960f, 400f);
+        Run("wait 30");
+    }
+
+    static string Top() { return App.screenStack.Top().name; }
+
+    [Fact]
+    public void ALevelLinkLoadsItsLocation()
+    {
+        Play("01_zoom_bed");
+        Click("m_zonePortalBack", 900f, 500f, 2);
+        Run("wait 30");
+        Assert.Equal("01_princess_room", Scene.CurrentScene.name);
+        Assert.Equal("01_princess_room", Profiles.current.lastLevel);
+        Assert.Empty(errors);
+    }
+
+    [Fact]
+    public void AZoomLinkOpensTheZoomAndItsCloseButtonClosesIt()
+    {
+        Play("01_princess_room");
+        DeclineTutorial();
+        Click("m_zoneJim", 900f, 500f, 2);
+        Run("wait 30");
+        Assert.Equal("01_zoom_jim", Top());
+        Assert.IsAssignableFrom<ZoomSceneWide>(App.screenStack.Top());
+        Run("click close_button", "wait 30");
+        Assert.Equal("01_princess_room", Top());
+        Assert.Empty(errors);
+    }
+
+    [Fact]
+    public void AFoundToolGoesToTheInventoryAndCountsItsPieces()
+    {
+        Play("01_zoom_bed");
+        Click("zone_takeDial", 900f, 500f, 2);
+        Run("wait 30");
+        Assert.Equal("tool_found_screen", Top());
+        Click("m_btOk", 960f, 300f);
+        Run("wait 60");
+        Assert.Equal("01_zoom_bed", Top());
+        Assert.Equal("1/4", SlotOf("01_dial").GetObject<TextMesh>("pctitle", true).text);
+        Assert.Empty(errors);
+    }
+
+    [Fact]
+    public void TheRightToolCompletesItsTaskAndLeavesTheInventory()
+    {
+        Play("01_zoom_jim");
+        Give("01_nail");
+        Take("01_nail");
+        Click("m_zoneApplyNail", 900f, 500f);
+        Assert.True(GameState.Has("01_Zoom_Jim_Apply_Nail"));
+        Assert.Null(SlotOf("01_nail"));
+        Assert.DoesNotContain("01_nail", Tools.GetAllAliveNames());
+        Assert.Empty(errors);
+    }
+
+    [Fact]
+    public void AWrongToolIsRefusedAndGoesBack()
+    {
+        Play("01_zoom_jim");
+        Give("01_amulet");
+        Take("01_amulet");
+        Assert.Equal("01_amulet", InventoryPanel.instance.activeTool.name);
+        Click("m_zoneApplyNail", 900f, 500f);
+        Run("wait 15");
+        Assert.False(GameState.Has("01_Zoom_Jim_Apply_Nail"));
+        Assert.Null(InventoryPanel.instance.activeTool);
+        Assert.NotNull(SlotOf("01_amulet"));
+        Assert.Equal(Localization.GetString("wrong_tool_1", "tips"), IngamePanel.instance.GetObject<TextMesh>("m_tipTextTop", true).text);
+        Assert.Empty(errors);
+    }
+
+    [Fact]
+    public void TheHintPointsAtTheNextThingToDoThenRecharges()
+    {
+        Play("01_zoom_bed");
+        Lay("zone_takeDial", 900f, 500f);
+        Click("m_hintButton", 1500f, 100f);
+        IngamePanel panel = IngamePanel.instance;
+        Assert.True(panel.hintCircle.visible);
+        Assert.Equal(new Vector2(900f, 500f), panel.hintCircle.globalPos);
+        Assert.False(panel.btnHint.enabled);
+        Run("wait " + (Profiles.current.options.hintTime + 1) * 30);
+        Assert.True(panel.btnHint.enabled);
+        Assert.Empty(errors);
+    }
+
+    [Fact]
+    public void GoalsAreAddedThenCompletedOnThePanel()
+    {
+        Play("01_princess_room");
+        DeclineTutorial();
+        Transform goals = IngamePanel.instance.m_goalsWindow.transform;
+        Assert.NotNull(goals.Find("goal_0_0"));
+        Take("01_amulet");
+        Click("m_zoneApplyAmulet", 1000f, 600f);
+        Run("wait 1300");
+        Assert.True(Goals.IsComplete(0, 0));
+        Assert.NotNull(goals.Find("goal_1_0"));
+        Assert.NotNull(goals.Find("goal_1_1"));
+        Assert.Empty(errors);
+    }
+
+    [Fact]
+    public void TheInGameMenuPausesTheSceneUntilContinue()
+    {
+        Play("01_zoom_bed");
+        Click("m_menuButton", 1700f, 100f);
+        Run("wait 30");
+        Assert.Equal("ingame_menu", Top());
+        Assert.True(Scene.CurrentScene.frozen);
+        Assert.True(IngamePanel.instance.frozen);
+        Click("m_btnContinue", 960f, 600f);
+        Run("wait 30");
+        Assert.Equal("01_zoom_bed", Top());
+        Assert.False(Scene.CurrentScene.frozen);
+        Assert.False(IngamePanel.instance.frozen);
+        Assert.Empty(errors);
+    }
+
+    [Fact]
+    public void TheMainMenuSavesAndContinueRestoresTheLocationWithItsTasksAndTools()
+    {
+        Play("01_zoom_bed");
+        Click("zone_takeDial", 900f, 500f, 2);
+        Run("wait 30");
+        Click("m_btOk", 960f, 300f);
+        Run("wait 60");
+        Click("m_menuButton", 1700f, 100f);
+        Run("wait 30");
+        Click("m_btnMainMenu", 960f, 500f);
+        Run("wait 30");
+        Click("m_btnOk", 800f, 400f);
+        Run("wait 60");
+        Assert.Equal("main_menu", Top());
+        Click("m_playButton", 500f, 500f);
+        Run("wait 60");
+        Assert.Equal("01_zoom_bed", Top());
+        Assert.Equal("1/4", SlotOf("01_dial").GetObject<TextMesh>("pctitle", true).text);
+        Assert.False(Scene.CurrentScene.GetObject<ActiveZone>("zone_takeDial").visible);
+        Assert.Empty(errors);
+    }
+}
