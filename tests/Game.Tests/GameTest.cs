@@ -32,8 +32,6 @@ public abstract class GameTest : IDisposable
     protected void Start(string level = null)
     {
         errors.Clear();
-        // As in a new process: the game registers its tools' inventory zooms anew.
-        App.invZooms.Clear();
         Player.Start(dataDir, level);
     }
 

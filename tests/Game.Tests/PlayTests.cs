@@ -7,7 +7,7 @@ using Xunit;
 /// </summary>
 public class PlayTests : GameTest
 {
-    float m_z = -7000f;
+    float m_z = -9800f;
 
     // A player's save: a profile with a game mode chosen; then the level, as the editor plays it.
     void Play(string level)
@@ -26,7 +26,7 @@ public class PlayTests : GameTest
     void Lay(string name, float x, float y)
     {
         GameObject go = Engine.objects.Last(o => o.activeInHierarchy && o.name == name);
-        go.transform.position = new Vector3(x, y, m_z -= 10f);
+        go.transform.position = new Vector3(x, y, m_z -= 1f);
         if (go.GetComponent<Collider>() == null)
             go.AddComponent<BoxCollider>().size = new Vector3(64f, 64f, 1f);
     }
