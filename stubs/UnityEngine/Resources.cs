@@ -21,7 +21,7 @@ namespace UnityEngine {
       if (s_loaded.TryGetValue(key, out found) && found != null) return found;
       string file = Find(path);
       if (file != null && type == typeof(TextAsset)) found = new TextAsset(File.ReadAllBytes(file)) { name = Path.GetFileNameWithoutExtension(file) };
-      else found = Blank(Path.GetFileName(path), type);
+      else found = (type == typeof(GameObject) ? Application.LoadPrefab(path) : null) ?? Blank(Path.GetFileName(path), type);
       if (found != null) s_loaded[key] = found;
       return found;
     }

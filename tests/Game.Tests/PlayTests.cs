@@ -10,12 +10,14 @@ public class PlayTests : GameTest
     float m_z = -9800f;
 
     // A player's save: a profile with a game mode chosen; then the level, as the editor plays it.
-    void Play(string level)
+    void Play(string level, params string[] states)
     {
         Application.SetPersistentDataPath(dataDir);
         Profiles.Load();
         Profiles.AddProfile("player", true);
         Profiles.current.options.gameType = 0;
+        foreach (string state in states)
+            GameState.Set(state);
         Profiles.Save();
         Start(level);
         Run("wait 30");
@@ -62,6 +64,15 @@ public class PlayTests : GameTest
         Run("wait 30");
     }
 
+    // A click at a point of the 1920x1080 view.
+    static void ClickAt(float x, float y)
+    {
+        Player.Run(string.Format(System.Globalization.CultureInfo.InvariantCulture, "click {0} {1}",
+            x * UnityEngine.Screen.width / App.ScreenWidth, y * UnityEngine.Screen.height / App.ScreenHeight));
+    }
+
+    static int Locks() { return Engine.objects.Count(o => o.activeInHierarchy && o.name == "lock"); }
+
     static string Top() { return App.screenStack.Top().name; }
 
     [Fact]
@@ -86,6 +97,28 @@ public class PlayTests : GameTest
         Assert.IsAssignableFrom<ZoomSceneWide>(App.screenStack.Top());
         Run("click close_button", "wait 30");
         Assert.Equal("01_princess_room", Top());
+        Assert.Empty(errors);
+    }
+
+    [Fact]
+    public void TheMapShowsTheUnlockedChapterAndTravelsToAVisitedScene()
+    {
+        Play("01_zoom_bed", "map_in_panel", "map_unlocked_chapter_01", "tutorial_choise_window_showed", "tutorial_is_complete");
+        Click("m_buttonDiary", 1500f, 900f);
+        Run("wait 30");
+        Assert.Equal("map", Top());
+        JournalPicture room = Object.FindObjectsOfType<JournalPicture>().Single(p => p.name == "01_princess_room");
+        Assert.NotNull(room.onMouseClick);
+        Assert.Equal(2, Locks());
+        Click("m_buttonRight", 1800f, 540f);
+        Assert.Equal(1, Profiles.current.map.currentPage);
+        Assert.Equal(2, Locks());
+        Click("m_buttonLeft", 100f, 540f);
+        room = Object.FindObjectsOfType<JournalPicture>().Single(p => p.name == "01_princess_room");
+        Lay(room.name, 900f, 500f);
+        ClickAt(948f, 548f);
+        Run("wait 30");
+        Assert.Equal("01_princess_room", Scene.CurrentScene.name);
         Assert.Empty(errors);
     }
 
