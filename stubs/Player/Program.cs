@@ -1,6 +1,7 @@
 // The host's part of the engine stand-in: starts the first scene of src/scenes.txt and runs frames of 1/30 s,
 // driven by a script of commands (wait, move, click, key, type, tree, quit).
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -36,6 +37,7 @@ public static class Player
         Engine.Reset();
         UnityEngine.Screen.SetResolution(1280, 720, false);
         if (s_started) ResetStatics();
+        else s_lazy = Collections().Where(f => f.GetValue(null) == null).ToList();
         s_started = true;
         if (dataDir != null) Application.SetPersistentDataPath(dataDir);
         App.SkipLevelLoading = level != null;
@@ -49,17 +51,25 @@ public static class Player
         Engine.Step();
     }
 
-    // The game's registries as a new process starts them: its static collections emptied (a type
-    // initializer cannot run twice).
+    // The game's registries as a new process starts them (a type initializer cannot run twice): its
+    // static collections emptied, and those it makes on first use (null before the first start) unmade.
+    static List<FieldInfo> s_lazy;
+
+    static IEnumerable<FieldInfo> Collections()
+    {
+        return typeof(App).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters)
+            .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            .Where(f => !f.IsLiteral && !f.FieldType.IsArray && f.FieldType != typeof(string) && typeof(System.Collections.IEnumerable).IsAssignableFrom(f.FieldType));
+    }
+
     static void ResetStatics()
     {
-        foreach (Type type in typeof(App).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters))
-            foreach (FieldInfo f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                if (!f.IsLiteral && !f.FieldType.IsArray && typeof(System.Collections.IEnumerable).IsAssignableFrom(f.FieldType) && f.FieldType != typeof(string))
-                {
-                    object collection = f.GetValue(null);
-                    if (collection != null) f.FieldType.GetMethod("Clear", Type.EmptyTypes)?.Invoke(collection, null);
-                }
+        foreach (FieldInfo f in Collections())
+        {
+            object collection = f.GetValue(null);
+            if (s_lazy.Contains(f) && !f.IsInitOnly) f.SetValue(null, null);
+            else if (collection != null) f.FieldType.GetMethod("Clear", Type.EmptyTypes)?.Invoke(collection, null);
+        }
     }
 
     /// <summary>
