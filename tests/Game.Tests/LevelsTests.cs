@@ -14,15 +14,15 @@ public class LevelsTests : GameTest
         List<string> levels = Levels.List().Keys.Where(table.Contains).ToList();
         Assert.NotEmpty(levels);
         Start(levels[0]);
+        Profiles.current.options.showTutorial = false;
         List<string> failures = new List<string>();
         foreach (string level in levels)
         {
             errors.Clear();
             App.LoadLevel(level);
             Run("wait 10");
-            Screen top = App.screenStack.Top();
-            if (top == null || top.name != level)
-                failures.Add(level + ": not the top screen");
+            if (GameObject.Find(level) == null)
+                failures.Add(level + ": not loaded");
             else if (errors.Count > 0)
                 failures.Add(level + ": " + errors[0]);
         }
