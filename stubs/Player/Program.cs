@@ -37,7 +37,7 @@ public static class Player
         Engine.Reset();
         UnityEngine.Screen.SetResolution(1280, 720, false);
         if (s_started) ResetStatics();
-        else s_lazy = Collections().Where(f => f.GetValue(null) == null).ToList();
+        else s_initial = Collections().ToDictionary(f => f, f => Copy(f.GetValue(null)));
         s_started = true;
         if (dataDir != null) Application.SetPersistentDataPath(dataDir);
         App.SkipLevelLoading = level != null;
@@ -52,8 +52,8 @@ public static class Player
     }
 
     // The game's registries as a new process starts them (a type initializer cannot run twice): its
-    // static collections emptied, and those it makes on first use (null before the first start) unmade.
-    static List<FieldInfo> s_lazy;
+    // static collections put back as they were at the first start (null for those made on first use).
+    static Dictionary<FieldInfo, object> s_initial;
 
     static IEnumerable<FieldInfo> Collections()
     {
@@ -62,13 +62,24 @@ public static class Player
             .Where(f => !f.IsLiteral && !f.FieldType.IsArray && f.FieldType != typeof(string) && typeof(System.Collections.IEnumerable).IsAssignableFrom(f.FieldType));
     }
 
+    static object Copy(object collection)
+    {
+        return collection == null ? null : Activator.CreateInstance(collection.GetType(), collection);
+    }
+
     static void ResetStatics()
     {
-        foreach (FieldInfo f in Collections())
+        foreach (KeyValuePair<FieldInfo, object> initial in s_initial)
         {
-            object collection = f.GetValue(null);
-            if (s_lazy.Contains(f) && !f.IsInitOnly) f.SetValue(null, null);
-            else if (collection != null) f.FieldType.GetMethod("Clear", Type.EmptyTypes)?.Invoke(collection, null);
+            if (!initial.Key.IsInitOnly) { initial.Key.SetValue(null, Copy(initial.Value)); continue; }
+            object now = initial.Key.GetValue(null);
+            now.GetType().GetMethod("Clear", Type.EmptyTypes).Invoke(now, null);
+            if (now is System.Collections.IDictionary)
+                foreach (System.Collections.DictionaryEntry e in (System.Collections.IDictionary)initial.Value)
+                    ((System.Collections.IDictionary)now).Add(e.Key, e.Value);
+            else
+                foreach (object item in (System.Collections.IEnumerable)initial.Value)
+                    now.GetType().GetMethod("Add").Invoke(now, new[] { item });
         }
     }
 
