@@ -54,7 +54,7 @@ public class Scene_31_hangar : QuestScene
         base.Awake();
         this.m_returnLocationID = "29_main_desk";
         this.CreateLevelLink(this.m_zonePortalBack, "29_main_desk", Cursor.Type.MoveDown);
-        this.CreateFSZoomLink(this.m_zoneZoomOrnitopter, "31_zoom_ornothopter", Cursor.Type.MoveUp);
+        this.CreateFSZoomLink(this.m_zoneZoomOrnitopter, "31_zoom_ornitopter", Cursor.Type.MoveUp);
         this.CreateZoomLink(this.m_zoneZoomButton, "31_zoom_button");
         this.CreateZoomLink(this.m_zoneZoomSafe, "31_zoom_safe");
         this.m_close7.Hide();

@@ -39,6 +39,8 @@ public static class Player
         if (dataDir != null) Application.SetPersistentDataPath(dataDir);
         App.SkipLevelLoading = level != null;
         Application.LoadFirstScene();
+        // The editor plays a level with the profile saved before; a fresh save folder gets one.
+        if (level != null && Profiles.current == null) Profiles.AddProfile("player", true);
         if (level != null) Application.LoadLevelAdditive(level);
         Engine.Step();
     }
