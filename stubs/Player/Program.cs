@@ -1,6 +1,7 @@
 // The host's part of the engine stand-in: starts the first scene of src/scenes.txt and runs frames of 1/30 s,
 // driven by a script of commands (wait, move, click, key, type, tree, quit).
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -34,28 +35,41 @@ public static class Player
     public static void Start(string dataDir, string level)
     {
         Engine.Reset();
+        UnityEngine.Screen.SetResolution(1280, 720, false);
         if (s_started) ResetStatics();
+        else s_lazy = Collections().Where(f => f.GetValue(null) == null).ToList();
         s_started = true;
         if (dataDir != null) Application.SetPersistentDataPath(dataDir);
         App.SkipLevelLoading = level != null;
         Application.LoadFirstScene();
-        // The editor plays a level with the profile saved before; a fresh save folder gets one.
-        if (level != null && Profiles.current == null) Profiles.AddProfile("player", true);
-        if (level != null) Application.LoadLevelAdditive(level);
+        if (level != null)
+        {
+            // As in the editor, a level played alone plays with a profile: the saved one, else a new one.
+            if (Profiles.current == null) Profiles.AddProfile("player", true);
+            Application.LoadLevelAdditive(level);
+        }
         Engine.Step();
     }
 
-    // The game's registries as a new process starts them: its static collections emptied (a type
-    // initializer cannot run twice).
+    // The game's registries as a new process starts them (a type initializer cannot run twice): its
+    // static collections emptied, and those it makes on first use (null before the first start) unmade.
+    static List<FieldInfo> s_lazy;
+
+    static IEnumerable<FieldInfo> Collections()
+    {
+        return typeof(App).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters)
+            .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            .Where(f => !f.IsLiteral && !f.FieldType.IsArray && f.FieldType != typeof(string) && typeof(System.Collections.IEnumerable).IsAssignableFrom(f.FieldType));
+    }
+
     static void ResetStatics()
     {
-        foreach (Type type in typeof(App).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters))
-            foreach (FieldInfo f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                if (!f.IsLiteral && !f.FieldType.IsArray && typeof(System.Collections.IEnumerable).IsAssignableFrom(f.FieldType) && f.FieldType != typeof(string))
-                {
-                    object collection = f.GetValue(null);
-                    if (collection != null) f.FieldType.GetMethod("Clear", Type.EmptyTypes)?.Invoke(collection, null);
-                }
+        foreach (FieldInfo f in Collections())
+        {
+            object collection = f.GetValue(null);
+            if (s_lazy.Contains(f) && !f.IsInitOnly) f.SetValue(null, null);
+            else if (collection != null) f.FieldType.GetMethod("Clear", Type.EmptyTypes)?.Invoke(collection, null);
+        }
     }
 
     /// <summary>
@@ -91,14 +105,15 @@ public static class Player
         return new Vector2(float.Parse(xy[0]), float.Parse(xy[1]));
     }
 
-    // "click X Y" in screen pixels, or "click NAME": the centre of the active object of that name.
+    // "click X Y" in screen pixels, or "click NAME": the centre of the active object of that name
+    // (the last made), or of that path of names ("parent/child").
     static void Click(string target)
     {
         Vector2 at;
         if (char.IsDigit(target[0]) || target[0] == '-') at = Point(target);
         else
         {
-            GameObject go = Engine.objects.LastOrDefault(o => o.activeInHierarchy && o.name == target);
+            GameObject go = Engine.objects.LastOrDefault(o => o.activeInHierarchy && IsAt(o.transform, target));
             if (go == null) { System.Console.WriteLine("no active object named " + target); return; }
             Collider collider = go.GetComponent<Collider>();
             at = ToScreen(collider != null ? collider.bounds.center : go.transform.position);
@@ -109,6 +124,13 @@ public static class Player
         Frames(1);
         UnityEngine.Input.SetMouseButton(0, false);
         Frames(2);
+    }
+
+    static bool IsAt(Transform t, string path)
+    {
+        int slash = path.LastIndexOf('/');
+        if (t == null || t.name != path.Substring(slash + 1)) return false;
+        return slash < 0 || IsAt(t.parent, path.Substring(0, slash));
     }
 
     // The inverse of App.mousePosition: world units are the game's reference pixels.
@@ -129,7 +151,8 @@ public static class Player
 
     static void Print(Transform t, int depth)
     {
-        System.Console.WriteLine(new string(' ', depth * 2) + t.name);
+        TextMesh text = t.GetComponent<TextMesh>();
+        System.Console.WriteLine(new string(' ', depth * 2) + t.name + (text != null && text.text != "" ? " \"" + text.text + "\"" : ""));
         foreach (Transform child in t)
             if (child.gameObject.activeInHierarchy) Print(child, depth + 1);
     }
