@@ -60,11 +60,10 @@ public class Screen : GameContainer
 
     /// <summary>
     /// Called when the screen leaves the stack: it stops updating and is destroyed once its fade out
-    /// is over.
+    /// is over. It keeps its stack, so that what still runs on it (its zoom) sees it is no longer on top.
     /// </summary>
     public virtual void OnLeave()
     {
-        m_screenStack = null;
         WillDestroy();
         foreach (AudioItem voice in m_voices.Values)
             if (voice != null) voice.Stop();

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -130,6 +131,104 @@ public class HiddenObjectTests : GameTest
         Assert.True(GameState.Has("28_mg_secret_complete"));
         Assert.True(Tools.Have("28_perfocard"));
         Assert.Equal("tool_found_screen", App.screenStack.Top().name);
+        Assert.Empty(errors);
+    }
+
+    // A hidden-object level as the code expects one: it names its tool and its way back, and lists its items as it starts.
+    class TestHOScene : HiddenObjectScene
+    {
+        public override void Awake() { base.Awake(); m_returnLocationID = "109_elevator"; m_targetToolID = "109_mine_pick"; }
+        public override void Start() { base.Start(); PrepareTaskList(3, new List<string>()); StoreTaskList(); TaskListGenerated(); }
+    }
+
+    [Fact]
+    public void HiddenObjectSceneCrossesOffFoundItemsPunishesQuickMisclicksAndGivesItsTool()
+    {
+        Start("109_elevator");
+        Run("wait 5");
+        // The level's root and its items, built inactive as a scene file is, then woken by the engine.
+        string[] items = { "cup", "key", "lamp" };
+        GameObject root = new GameObject("test_ho");
+        root.SetActive(false);
+        root.AddComponent<TestHOScene>();
+        for (int i = 0; i < items.Length; i++)
+        {
+            HOItem item = new GameObject(items[i]).AddComponent<HOItem>();
+            item.transform.parent = root.transform;
+            item.transform.position = new Vector3(300 + i * 300, 500, 0);
+            item.gameObject.AddComponent<BoxCollider>().size = new Vector3(100, 100, 1);
+        }
+        root.SetActive(true);
+        Run("wait 5");
+        Assert.Equal("test_ho", App.screenStack.Top().name);
+        Assert.True(HiddenObjectPanel.visible);
+        Assert.Equal("cup,key,lamp", string.Join(",", items.Select(n => HiddenObjectPanel.GetTaskDestription(n).text)));
+        System.Func<string, bool> crossedOff = n => HiddenObjectPanel.GetTaskDestription(n).renderer.material.color == Color.gray;
+
+        Run("click cup", "wait 75");
+        Assert.True(crossedOff("cup"));
+        Assert.False(crossedOff("key"));
+        Assert.False(Place("cup", 300, 500).visible);
+
+        // Two misclicks are let go; a third within half a second blocks every click for 2.5 s.
+        Run("click 640 200", "click 640 200", "click key", "wait 75");
+        Assert.True(crossedOff("key"));
+        Run("click 640 200", "click 640 200", "click 640 200", "click lamp", "wait 75");
+        Assert.False(crossedOff("lamp"));
+        Run("click lamp", "wait 75");
+        Assert.True(GameState.Has("test_ho[lamp]fnd"));
+        Assert.True(Tools.Have("109_mine_pick"));
+        Assert.Equal("tool_found_screen", App.screenStack.Top().name);
+        Assert.Empty(errors);
+    }
+
+    // A serialized value as the scene file holds it.
+    static void Set(object target, string field, object value)
+    {
+        target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(target, value);
+    }
+
+    [Fact]
+    public void SequencePasswordTakesTheRightOrderAndOnlyReportsAWrongStep()
+    {
+        Start("109_elevator");
+        Run("wait 5");
+        GameObject root = new GameObject("lock");
+        root.SetActive(false);
+        root.transform.parent = App.screenStack.Top().transform;
+        SequencePassword password = root.AddComponent<SequencePassword>();
+        SequencePasswordElement[] elements = new SequencePasswordElement[3];
+        for (int i = 0; i < 3; i++)
+        {
+            GameObject digit = new GameObject("digit" + i);
+            digit.transform.parent = root.transform;
+            digit.transform.position = new Vector3(600 + i * 300, 600, -50);
+            digit.AddComponent<BoxCollider>().size = new Vector3(100, 100, 1);
+            elements[i] = digit.AddComponent<SequencePasswordElement>();
+            Set(elements[i], "m_selfElement", digit.AddComponent<ActiveZone>());
+            Set(elements[i], "m_prev", i > 0 ? elements[i - 1] : null);
+            Set(elements[i], "m_isStartElement", i == 0);
+            Set(elements[i], "m_isFinalElement", i == 2);
+        }
+        Set(password, "m_elements", elements);
+        root.SetActive(true);
+        Run("wait 2");
+        List<string> wrong = new List<string>();
+        foreach (SequencePasswordElement e in elements)
+            e.OnError = r => wrong.Add(r.name);
+        int finished = 0;
+        password.OnFinish = p => finished++;
+
+        // A step out of order only raises OnError: the steps already done stay done (a level resets them itself).
+        Run("click digit0", "click digit2", "wait 2");
+        Assert.Equal("digit2", string.Join(",", wrong));
+        Assert.True(elements[0].Done);
+        Assert.False(elements[2].Done);
+        Assert.False(password.Done);
+
+        Run("click digit1", "click digit2", "wait 2");
+        Assert.Equal(1, finished);
+        Assert.True(GameState.Has("109_elevator_lock_pass_done"));
         Assert.Empty(errors);
     }
 }
