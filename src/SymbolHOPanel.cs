@@ -89,7 +89,7 @@ public class SymbolHOPanel : GenericPanel<SymbolHOPanel>
     private void ValidateButtons()
     {
         m_buttonScrollLeft.enabled = m_buttonScrollLeft.visible = m_visiblePart.Min > 0;
-        m_buttonScrollRight.enabled = m_buttonScrollRight.visible = m_visiblePart.Max < m_currentItems.Count - 1;
+        m_buttonScrollRight.enabled = m_buttonScrollRight.visible = m_currentItems != null && m_visiblePart.Max < m_currentItems.Count - 1;
     }
 
     private void ScrollRight(MouseResponder m)

@@ -34,6 +34,7 @@ public static class Player
     public static void Start(string dataDir, string level)
     {
         Engine.Reset();
+        UnityEngine.Screen.SetResolution(1280, 720, false);
         if (s_started) ResetStatics();
         s_started = true;
         if (dataDir != null) Application.SetPersistentDataPath(dataDir);
@@ -94,14 +95,15 @@ public static class Player
         return new Vector2(float.Parse(xy[0]), float.Parse(xy[1]));
     }
 
-    // "click X Y" in screen pixels, or "click NAME": the centre of the active object of that name.
+    // "click X Y" in screen pixels, or "click NAME": the centre of the active object of that name
+    // (the last made), or of that path of names ("parent/child").
     static void Click(string target)
     {
         Vector2 at;
         if (char.IsDigit(target[0]) || target[0] == '-') at = Point(target);
         else
         {
-            GameObject go = Engine.objects.LastOrDefault(o => o.activeInHierarchy && o.name == target);
+            GameObject go = Engine.objects.LastOrDefault(o => o.activeInHierarchy && IsAt(o.transform, target));
             if (go == null) { System.Console.WriteLine("no active object named " + target); return; }
             Collider collider = go.GetComponent<Collider>();
             at = ToScreen(collider != null ? collider.bounds.center : go.transform.position);
@@ -112,6 +114,13 @@ public static class Player
         Frames(1);
         UnityEngine.Input.SetMouseButton(0, false);
         Frames(2);
+    }
+
+    static bool IsAt(Transform t, string path)
+    {
+        int slash = path.LastIndexOf('/');
+        if (t == null || t.name != path.Substring(slash + 1)) return false;
+        return slash < 0 || IsAt(t.parent, path.Substring(0, slash));
     }
 
     // The inverse of App.mousePosition: world units are the game's reference pixels.
@@ -132,7 +141,8 @@ public static class Player
 
     static void Print(Transform t, int depth)
     {
-        System.Console.WriteLine(new string(' ', depth * 2) + t.name);
+        TextMesh text = t.GetComponent<TextMesh>();
+        System.Console.WriteLine(new string(' ', depth * 2) + t.name + (text != null && text.text != "" ? " \"" + text.text + "\"" : ""));
         foreach (Transform child in t)
             if (child.gameObject.activeInHierarchy) Print(child, depth + 1);
     }

@@ -21,7 +21,8 @@ namespace UnityEngine {
   [RequireComponent(typeof(MeshRenderer))]
   public sealed partial class TextMesh : Component {
     [SerializeField] string m_text = "";
-    [SerializeField] Font m_font;
+    // A text made by code draws with the engine's built-in font until it is given one.
+    [SerializeField] Font m_font = new Font { name = "Arial" };
     [SerializeField] int m_fontSize;
     [SerializeField] FontStyle m_fontStyle;
     [SerializeField] float m_characterSize = 1f, m_lineSpacing = 1f;
