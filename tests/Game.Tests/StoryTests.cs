@@ -4,15 +4,6 @@ using Xunit;
 
 public class StoryTests : GameTest
 {
-    // 05_workshop with Leonardo's head in the inventory: his dialog movie plays, then the found picture.
-    void StartWorkshopWithTheHead()
-    {
-        Start("05_workshop");
-        Tools.Add("05_head_bronelom");
-        App.LoadLevel("05_workshop");
-        Run("wait 2");
-    }
-
     static string Shown(string name)
     {
         GameObject go = GameObject.Find(name);
@@ -25,10 +16,10 @@ public class StoryTests : GameTest
         Directory.CreateDirectory(dataDir);
         File.WriteAllText(Path.Combine(dataDir, "05_dialog_leonard_2.srt.txt"),
             "1\n00:00:01,000 --> 00:00:03,000\nMy head!\n\n2\n00:00:04,000 --> 00:00:05,000\nLook here.\n");
+        // In 05_workshop Leonardo's head coming into the inventory starts his dialog movie.
         Start("05_workshop");
         Localization.rootDirectory = dataDir;
         Tools.Add("05_head_bronelom");
-        App.LoadLevel("05_workshop");
         Run("wait 60");
         string first = Shown("Subtitle text");
         Run("wait 45");
@@ -43,6 +34,95 @@ public class StoryTests : GameTest
         Assert.True(playingAt10s);
         Assert.True(GameObject.Find("movie_05_dialog_leonard_2") == null);
         Assert.Equal("image_screen", App.screenStack.Top().name);
+        Assert.Empty(errors);
+    }
+
+    [Fact]
+    public void ASkippedMovieEndsAtOnceAndTheFoundPictureFliesToThePanel()
+    {
+        Start("05_workshop");
+        Tools.Add("05_head_bronelom");
+        Run("wait 30", "click button_skip");
+        string top = App.screenStack.Top().name;
+        bool movieGone = GameObject.Find("movie_05_dialog_leonard_2") == null;
+        Run("click 100 100", "wait 40");
+
+        Assert.Equal("image_screen", top);
+        Assert.True(movieGone);
+        Assert.True(GameObject.Find("imageIcon") == null);
+        Assert.True(GameState.Has("thoughtscope_in_panel") && GameState.Has("05_dreamscope_activated"));
+        Assert.Empty(errors);
+    }
+
+    // A saved game: the level played again with these states set.
+    void Reload(string level, params string[] states)
+    {
+        Run("wait 2");
+        foreach (string state in states)
+            GameState.Set(state);
+        App.LoadLevel(level);
+        Run("wait 30");
+    }
+
+    [Fact]
+    public void AnUnseenDreamChargesTheDreamscopeAndDraggingTheScopeOntoItShowsTheDream()
+    {
+        // After Leonardo's grenade the scope is in the panel and a dream waits in his hand.
+        Start("05_workshop");
+        Reload("05_workshop", "thoughtscope_in_panel", "05_dreamscope_activated", "05_grenade_thrown");
+        bool charged = IngamePanel.instance.animDreamscopeCharged.visible;
+        Run("move 1200 100");
+        UnityEngine.Input.SetMouseButton(0, true);
+        Run("wait 2", "move 800 400", "wait 3");
+        bool found = Dreamscope.found;
+        UnityEngine.Input.SetMouseButton(0, false);
+        Run("wait 60");
+
+        Assert.True(charged && found);
+        Assert.True(GameState.Has("dsr_05_workshop_m_dreascopeRegionHand_activated"));
+        Assert.Equal(1f, GameState.Get("dreamscope_animation_showed_count"));
+        Assert.False(Dreamscope.charged || Dreamscope.activated || IngamePanel.instance.animDreamscopeCharged.visible);
+        Assert.Empty(errors);
+    }
+
+    [Fact]
+    public void TheRobotLightsUpForAJobAndDoesItWhenSentThere()
+    {
+        Start("13_pier");
+        Reload("13_pier", "robot_in_panel");
+        Run("click m_zoneStartMovie", "wait 200");
+        bool lit = IngamePanel.instance.m_animationRobotEnable.visible;
+        Run("click jimmy");
+        RobotAssistant.State sent = RobotAssistant.state;
+        Run("click m_zoneApplyJim", "wait 10");
+
+        Assert.True(lit);
+        Assert.Equal(RobotAssistant.State.Active, sent);
+        Assert.True(GameState.Has(Scene_13_pier.GS_BUOY_DOWN));
+        Assert.Equal(RobotAssistant.State.Deactive, RobotAssistant.state);
+        Assert.True(RobotAssistant.inStartPosition);
+        Assert.Empty(errors);
+    }
+
+    [Fact]
+    public void APostcardOpensAndClosesOnClicksATipShowsOnAClickAndAPaperFliesToTheDiary()
+    {
+        Start("13_pier");
+        Run("wait 30", "click m_zonePostcardList");
+        Sprite card = GameObject.Find("postcard").GetComponent<Sprite>();
+        bool opened = card.visible;
+        Run("click postcard", "wait 20", "click m_zoneApplyCrowbar", "wait 5");
+        string tip = GameObject.Find("m_tipTextTop").GetComponent<TextMesh>().text;
+        Scene.CurrentScene.FlyToDiary(card, "chapter_13");
+        Run("wait 35");
+
+        Assert.True(opened);
+        Assert.False(card.visible);
+        Assert.True(GameState.Has("postcard_post_13_1_shown"));
+        Assert.Equal(Localization.GetString("13_box_click", "tips"), tip);
+        Assert.True(card == null);
+        Assert.Contains("chapter_13", Profiles.current.map.pages);
+        Assert.True(GameObject.Find("m_diaryRecordIdle").GetComponent<CompositionSequence>().visible);
         Assert.Empty(errors);
     }
 }
