@@ -26,6 +26,7 @@ public class Screen : GameContainer
         base.Awake();
         // A transparent plane over the whole view that catches the pointer while the screen is busy.
         m_inputBlocker = ColorPlane.Create("__input_blocker", new Vector2(UI.viewSize.x, UI.viewSize.y));
+        m_inputBlocker.HotSpotToCenter();
         m_inputBlocker.opacity = 0f;
         m_inputBlocker.transform.parent = transform;
         m_inputBlocker.transform.localPosition = new Vector3(App.ScreenWidth / 2, App.ScreenHeight / 2, -900f) - transform.localPosition;

@@ -125,4 +125,46 @@ public class StoryTests : GameTest
         Assert.True(GameObject.Find("m_diaryRecordIdle").GetComponent<CompositionSequence>().visible);
         Assert.Empty(errors);
     }
+
+    [Fact]
+    public void AFigurePartFoundInPlayIsEarnedAnnouncedAndPlacedOnTheAchievementsScreen()
+    {
+        // Coming into the hidden-object scene of the pier finds figure part 5.
+        Start("13_ho");
+        Run("wait 20");
+        string banner = GameObject.Find("achievements_panel/panel/text").GetComponent<TextMesh>().text;
+        Run("wait 200");
+        bool bannerGone = GameObject.Find("achievements_panel") == null;
+        App.LoadScreen("achievements");
+        Run("wait 20");
+        string window = GameObject.Find("achievements/achievements_window/window/textName").GetComponent<TextMesh>().text;
+        Run("click 100 100", "wait 10");
+
+        Assert.Equal(Localization.GetString("name_5", "achievements"), banner);
+        Assert.True(bannerGone && Achievements.IsEarned("5"));
+        Assert.Equal(banner, window);
+        Assert.True(GameObject.Find("achievements_window") == null);
+        Assert.True(GameObject.Find("m_achivmentSprites[4]").GetComponent<GameContainer>().visible);
+        Assert.True(GameState.Has("part_in_right_pos_5"));
+        Assert.Empty(errors);
+    }
+
+    [Fact]
+    public void TheTutorialOfferedOnTheFirstRoomShowsItsStepsInOrderAndAdvancesOnTheirActions()
+    {
+        Start("01_princess_room");
+        Run("wait 30");
+        string offer = App.screenStack.Top().name;
+        Run("click m_btnOk", "wait 10");
+        TextMesh text = GameObject.Find("01_princess_room/tutorial/window/text_area").GetComponent<TextMesh>();
+        string first = text.text;
+        // Step 0 ends on a click on the goals or anywhere on the blocked room.
+        Run("click 500 300", "wait 10");
+
+        Assert.Equal("yesno_dialog", offer);
+        Assert.Equal(Localization.GetString("01_goals", "tutorial"), first);
+        Assert.Equal(Localization.GetString("01_apply_amulet", "tutorial"), text.text);
+        Assert.Equal(1, Tutorial.currentStep);
+        Assert.Empty(errors);
+    }
 }
