@@ -51,20 +51,27 @@ public static class Player
         Engine.Step();
     }
 
-    // The game's registries as a new process starts them (a type initializer cannot run twice): its
-    // static collections put back as they were at the first start (null for those made on first use).
+    // The game's registries as a new process starts them (a type initializer cannot run twice): the
+    // statics of the classes that hold collections put back as they were at the first start
+    // (collections copied; null for those made on first use), so that a "loaded" flag goes with its table.
     static Dictionary<FieldInfo, object> s_initial;
 
     static IEnumerable<FieldInfo> Collections()
     {
         return typeof(App).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters)
-            .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-            .Where(f => !f.IsLiteral && !f.FieldType.IsArray && f.FieldType != typeof(string) && typeof(System.Collections.IEnumerable).IsAssignableFrom(f.FieldType));
+            .Select(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).Where(f => !f.IsLiteral))
+            .Where(fs => fs.Any(f => IsCollection(f.FieldType)))
+            .SelectMany(fs => fs.Where(f => !f.IsInitOnly || IsCollection(f.FieldType)));
     }
 
-    static object Copy(object collection)
+    static bool IsCollection(Type type)
     {
-        return collection == null ? null : Activator.CreateInstance(collection.GetType(), collection);
+        return !type.IsArray && type != typeof(string) && typeof(System.Collections.IEnumerable).IsAssignableFrom(type);
+    }
+
+    static object Copy(object value)
+    {
+        return value == null || !IsCollection(value.GetType()) ? value : Activator.CreateInstance(value.GetType(), value);
     }
 
     static void ResetStatics()
