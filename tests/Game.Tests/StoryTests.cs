@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -165,6 +166,51 @@ public class StoryTests : GameTest
         Assert.Equal(Localization.GetString("01_goals", "tutorial"), first);
         Assert.Equal(Localization.GetString("01_apply_amulet", "tutorial"), text.text);
         Assert.Equal(1, Tutorial.currentStep);
+        Assert.Empty(errors);
+    }
+
+    [Fact]
+    public void ACharacterDialogHidesThePanelShowsItsLinesInTurnAndEndsWithItsCallbackOnce()
+    {
+        // No level of the game opens one; a scene makes it as Scene.ShowDialog does.
+        Start("05_workshop");
+        Run("wait 30");
+        bool panelShown = IngamePanel.instance.m_visible;
+        Sprite face = Sprite.Create("05_dialog_face", null, WebPTexturesCache.GetTexture("test/face"), new Vector2(64, 64));
+        CharacterDialog dialog = CharacterDialog.Create(Scene.CurrentScene, face, "05_line_1", face, "05_line_2");
+        foreach (DialogFrame frame in dialog.frames)
+            frame.displayTime = 1f;
+        int finished = 0;
+        dialog.onFinish += () => finished++;
+        dialog.Play();
+        Run("wait 45");
+        bool panelHidden = !IngamePanel.instance.m_visible;
+        int finishedAfterTheFirstLine = finished;
+        Run("wait 45");
+
+        Assert.True(panelShown && panelHidden);
+        Assert.Equal(0, finishedAfterTheFirstLine);
+        Assert.Equal(1, finished);
+        Assert.True(IngamePanel.instance.m_visible);
+        Assert.Empty(errors);
+    }
+
+    [Fact]
+    public void AMinigamesHelpShowsItsTextInAWindowThatAClickCloses()
+    {
+        Start("28_mg_secret");
+        Run("wait 30");
+        Button help = Engine.objects.Last(o => o.name == "m_helpButton").GetComponent<Button>();
+        help.transform.position = new Vector3(1500, 90, help.transform.position.z);
+        Run("click m_helpButton", "wait 10");
+        string top = App.screenStack.Top().name;
+        string text = GameObject.Find("info_window/m_content").GetComponent<TextMesh>().text;
+        Run("click 100 100", "wait 10");
+
+        Assert.Equal("info_window", top);
+        Assert.Equal(Localization.GetString("28_mg_secret", "help"), text);
+        Assert.Equal("28_mg_secret", App.screenStack.Top().name);
+        Assert.True(help.enabled);
         Assert.Empty(errors);
     }
 }
