@@ -216,6 +216,7 @@ public class App : MonoBehaviourEx{
 
 		wrongToolApplying += (MouseResponder a) =>
 		{
+			DrawCross();
 			if (GenericPanel<InventoryPanel>.instance.activeTool != null)
 			{
 				// A wrong use with the pointer above y = 100 keeps the inventory open until the

@@ -157,6 +157,7 @@ public class PlayTests : GameTest
         Take("01_amulet");
         Assert.Equal("01_amulet", InventoryPanel.instance.activeTool.name);
         Click("m_zoneApplyNail", 900f, 500f);
+        Assert.NotNull(GameObject.Find("cross"));
         Run("wait 15");
         Assert.False(GameState.Has("01_Zoom_Jim_Apply_Nail"));
         Assert.Null(InventoryPanel.instance.activeTool);
