@@ -216,9 +216,9 @@ public class App : MonoBehaviourEx{
 
 		wrongToolApplying += (MouseResponder a) =>
 		{
-			DrawCross();
 			if (GenericPanel<InventoryPanel>.instance.activeTool != null)
 			{
+				DrawCross();
 				// A wrong use with the pointer above y = 100 keeps the inventory open until the
 				// next mouse up.
 				if (mousePosition.y > 100)

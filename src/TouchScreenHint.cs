@@ -67,8 +67,8 @@ public class TouchScreenHint
             Vector3 p = portal.transform.position;
             copy.transform.position = new Vector3(p.x, Mathf.Max(p.y, minLowBound), p.z - 1f);
             Sprite cursor = copy.GetComponent<Sprite>();
-            cursor.ignoreMouse = true;
             cursor.Show();
+            cursor.ignoreMouse = true;
             cursor.userInfo["portal"] = portal;
             portal.userInfo["navigationCursor"] = cursor;
         }
