@@ -1,5 +1,5 @@
 // The host's part of the engine stand-in: starts the first scene of src/scenes.txt and runs frames of 1/30 s,
-// driven by a script of commands (wait, move, click, key, type, tree, quit).
+// driven by a script of commands (wait, move, click, drag, key, type, tree, quit).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -45,7 +45,11 @@ public static class Player
         if (level != null)
         {
             // As in the editor, a level played alone plays with a profile: the saved one, else a new one.
-            if (Profiles.current == null) Profiles.AddProfile("player", true);
+            if (Profiles.current == null)
+            {
+                Profiles.AddProfile("player", true);
+                Profiles.Save();
+            }
             Application.LoadLevelAdditive(level);
         }
         Engine.Step();
@@ -103,10 +107,11 @@ public static class Player
             case "wait": Frames(int.Parse(rest)); break;
             case "move": UnityEngine.Input.MoveMouse(Point(rest)); Frames(1); break;
             case "click": Click(rest); break;
+            case "drag": Drag(rest); break;
             case "key": UnityEngine.Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), rest, true)); Frames(2); break;
             case "type": UnityEngine.Input.TypeText(rest); Frames(1); break;
             case "tree": Tree(); break;
-            case "quit": return false;
+            case "quit": Application.Quit(); Engine.Step(); return false;
             default: System.Console.WriteLine("unknown command: " + line); break;
         }
         return true;
@@ -123,23 +128,55 @@ public static class Player
         return new Vector2(float.Parse(xy[0]), float.Parse(xy[1]));
     }
 
-    // "click X Y" in screen pixels, or "click NAME": the centre of the active object of that name
-    // (the last made), or of that path of names ("parent/child").
+    // A place: "X Y" in screen pixels, or NAME, the centre of the active object of that name (the last made)
+    // or of that path of names ("parent/child"), whatever the name begins with. Takes its words off the list.
+    static Vector2? Where(List<string> words)
+    {
+        float x, y;
+        if (words.Count > 1 && float.TryParse(words[0], out x) && float.TryParse(words[1], out y))
+        {
+            words.RemoveRange(0, 2);
+            return new Vector2(x, y);
+        }
+        string name = words[0];
+        words.RemoveAt(0);
+        GameObject go = Engine.objects.LastOrDefault(o => o.activeInHierarchy && IsAt(o.transform, name));
+        if (go == null) { System.Console.WriteLine("no active object named " + name); return null; }
+        Collider collider = go.GetComponent<Collider>();
+        return ToScreen(collider != null ? collider.bounds.center : go.transform.position);
+    }
+
+    static List<string> Words(string text) { return text.Split(' ', StringSplitOptions.RemoveEmptyEntries).ToList(); }
+
+    // "click X Y" or "click NAME": a press and a release there.
     static void Click(string target)
     {
-        Vector2 at;
-        if (char.IsDigit(target[0]) || target[0] == '-') at = Point(target);
-        else
-        {
-            GameObject go = Engine.objects.LastOrDefault(o => o.activeInHierarchy && IsAt(o.transform, target));
-            if (go == null) { System.Console.WriteLine("no active object named " + target); return; }
-            Collider collider = go.GetComponent<Collider>();
-            at = ToScreen(collider != null ? collider.bounds.center : go.transform.position);
-        }
-        UnityEngine.Input.MoveMouse(at);
+        Vector2? at = Where(Words(target));
+        if (at == null) return;
+        UnityEngine.Input.MoveMouse(at.Value);
         Frames(1);
         UnityEngine.Input.SetMouseButton(0, true);
         Frames(1);
+        UnityEngine.Input.SetMouseButton(0, false);
+        Frames(2);
+    }
+
+    // "drag FROM TO", each a place as click takes it: a press at one, a move over a few frames to the other,
+    // a release there.
+    static void Drag(string places)
+    {
+        List<string> words = Words(places);
+        Vector2? from = Where(words), to = words.Count > 0 ? Where(words) : null;
+        if (from == null || to == null) return;
+        UnityEngine.Input.MoveMouse(from.Value);
+        Frames(1);
+        UnityEngine.Input.SetMouseButton(0, true);
+        Frames(2);
+        for (int i = 1; i <= 5; i++)
+        {
+            UnityEngine.Input.MoveMouse(Vector2.Lerp(from.Value, to.Value, i / 5f));
+            Frames(1);
+        }
         UnityEngine.Input.SetMouseButton(0, false);
         Frames(2);
     }

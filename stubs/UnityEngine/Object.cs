@@ -470,6 +470,7 @@ namespace UnityEngine {
       s_behaviours.Clear();
       s_destroyQueue.Clear();
       s_endOfFrame.Clear();
+      Application.s_cells.Clear();
       Time.Reset();
       Input.Reset();
     }

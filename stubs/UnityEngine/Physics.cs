@@ -32,6 +32,7 @@ namespace UnityEngine {
     [SerializeField] bool m_fitted;
 
     public Vector3 size { get { Fit(); return m_size; } set { Fit(); m_size = value; } }
+    public Vector3 center { get { Fit(); return m_center; } set { Fit(); m_center = value; } }
     internal override Bounds localBounds { get { Fit(); return new Bounds(m_center, m_size); } }
 
     // As the engine sizes a new box: around what its object draws, else a unit cube.

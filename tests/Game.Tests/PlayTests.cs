@@ -7,8 +7,6 @@ using Xunit;
 /// </summary>
 public class PlayTests : GameTest
 {
-    float m_z = -9800f;
-
     // A player's save: a profile with a game mode chosen; then the level, as the editor plays it.
     void Play(string level, params string[] states)
     {
@@ -23,20 +21,9 @@ public class PlayTests : GameTest
         Run("wait 30");
     }
 
-    // The blank scenes have no layout: what the player points at is put on a spot of its own, in
-    // front of what was put before, with a hit box if its scene gave it none.
-    void Lay(string name, float x, float y)
-    {
-        GameObject go = Engine.objects.Last(o => o.activeInHierarchy && o.name == name);
-        go.transform.position = new Vector3(x, y, m_z -= 1f);
-        if (go.GetComponent<Collider>() == null)
-            go.AddComponent<BoxCollider>().size = new Vector3(64f, 64f, 1f);
-    }
-
     // A touch screen: the first tap on a way out shows where it leads, the second goes.
-    void Click(string name, float x, float y, int taps = 1)
+    void Click(string name, int taps = 1)
     {
-        Lay(name, x, y);
         for (int i = 0; i < taps; i++)
             Run("click " + name);
     }
@@ -55,20 +42,13 @@ public class PlayTests : GameTest
 
     void Take(string tool)
     {
-        Click(SlotOf(tool).name, 300f, 300f);
+        Click(SlotOf(tool).name);
     }
 
     void DeclineTutorial()
     {
-        Click("m_btnCancel", 960f, 400f);
+        Click("m_btnCancel");
         Run("wait 30");
-    }
-
-    // A click at a point of the 1920x1080 view.
-    static void ClickAt(float x, float y)
-    {
-        Player.Run(string.Format(System.Globalization.CultureInfo.InvariantCulture, "click {0} {1}",
-            x * UnityEngine.Screen.width / App.ScreenWidth, y * UnityEngine.Screen.height / App.ScreenHeight));
     }
 
     static int Locks() { return Engine.objects.Count(o => o.activeInHierarchy && o.name == "lock"); }
@@ -79,7 +59,7 @@ public class PlayTests : GameTest
     public void ALevelLinkLoadsItsLocation()
     {
         Play("01_zoom_bed");
-        Click("m_zonePortalBack", 900f, 500f, 2);
+        Click("m_zonePortalBack", 2);
         Run("wait 30");
         Assert.Equal("01_princess_room", Scene.CurrentScene.name);
         Assert.Equal("01_princess_room", Profiles.current.lastLevel);
@@ -91,7 +71,7 @@ public class PlayTests : GameTest
     {
         Play("01_princess_room");
         DeclineTutorial();
-        Click("m_zoneJim", 900f, 500f, 2);
+        Click("m_zoneJim", 2);
         Run("wait 30");
         Assert.Equal("01_zoom_jim", Top());
         Assert.IsAssignableFrom<ZoomSceneWide>(App.screenStack.Top());
@@ -104,19 +84,17 @@ public class PlayTests : GameTest
     public void TheMapShowsTheUnlockedChapterAndTravelsToAVisitedScene()
     {
         Play("01_zoom_bed", "map_in_panel", "map_unlocked_chapter_01", "tutorial_choise_window_showed", "tutorial_is_complete");
-        Click("m_buttonDiary", 1500f, 900f);
+        Click("m_buttonDiary");
         Run("wait 30");
         Assert.Equal("map", Top());
         JournalPicture room = Object.FindObjectsOfType<JournalPicture>().Single(p => p.name == "01_princess_room");
         Assert.NotNull(room.onMouseClick);
         Assert.Equal(2, Locks());
-        Click("m_buttonRight", 1800f, 540f);
+        Click("m_buttonRight");
         Assert.Equal(1, Profiles.current.map.currentPage);
         Assert.Equal(2, Locks());
-        Click("m_buttonLeft", 100f, 540f);
-        room = Object.FindObjectsOfType<JournalPicture>().Single(p => p.name == "01_princess_room");
-        Lay(room.name, 900f, 500f);
-        ClickAt(948f, 548f);
+        Click("m_buttonLeft");
+        Click("01_princess_room");
         Run("wait 30");
         Assert.Equal("01_princess_room", Scene.CurrentScene.name);
         Assert.Empty(errors);
@@ -126,10 +104,10 @@ public class PlayTests : GameTest
     public void AFoundToolGoesToTheInventoryAndCountsItsPieces()
     {
         Play("01_zoom_bed");
-        Click("zone_takeDial", 900f, 500f, 2);
+        Click("zone_takeDial");
         Run("wait 30");
         Assert.Equal("tool_found_screen", Top());
-        Click("m_btOk", 960f, 300f);
+        Click("m_btOk");
         Run("wait 60");
         Assert.Equal("01_zoom_bed", Top());
         Assert.Equal("1/4", SlotOf("01_dial").GetObject<TextMesh>("pctitle", true).text);
@@ -142,7 +120,7 @@ public class PlayTests : GameTest
         Play("01_zoom_jim");
         Give("01_nail");
         Take("01_nail");
-        Click("m_zoneApplyNail", 900f, 500f);
+        Click("m_zoneApplyNail");
         Assert.True(GameState.Has("01_Zoom_Jim_Apply_Nail"));
         Assert.Null(SlotOf("01_nail"));
         Assert.DoesNotContain("01_nail", Tools.GetAllAliveNames());
@@ -156,7 +134,7 @@ public class PlayTests : GameTest
         Give("01_amulet");
         Take("01_amulet");
         Assert.Equal("01_amulet", InventoryPanel.instance.activeTool.name);
-        Click("m_zoneApplyNail", 900f, 500f);
+        Click("m_zoneApplyNail");
         Assert.NotNull(GameObject.Find("cross"));
         Run("wait 15");
         Assert.False(GameState.Has("01_Zoom_Jim_Apply_Nail"));
@@ -170,11 +148,10 @@ public class PlayTests : GameTest
     public void TheHintPointsAtTheNextThingToDoThenRecharges()
     {
         Play("01_zoom_bed");
-        Lay("zone_takeDial", 900f, 500f);
-        Click("m_hintButton", 1500f, 100f);
+        Click("m_hintButton");
         IngamePanel panel = IngamePanel.instance;
         Assert.True(panel.hintCircle.visible);
-        Assert.Equal(new Vector2(900f, 500f), panel.hintCircle.globalPos);
+        Assert.Equal(Scene.CurrentScene.GetObject<ActiveZone>("zone_takeDial").globalPos, panel.hintCircle.globalPos);
         Assert.False(panel.btnHint.enabled);
         Run("wait " + (Profiles.current.options.hintTime + 1) * 30);
         Assert.True(panel.btnHint.enabled);
@@ -189,7 +166,7 @@ public class PlayTests : GameTest
         Transform goals = IngamePanel.instance.m_goalsWindow.transform;
         Assert.NotNull(goals.Find("goal_0_0"));
         Take("01_amulet");
-        Click("m_zoneApplyAmulet", 1000f, 600f);
+        Click("m_zoneApplyAmulet");
         Run("wait 1300");
         Assert.True(Goals.IsComplete(0, 0));
         Assert.NotNull(goals.Find("goal_1_0"));
@@ -201,12 +178,12 @@ public class PlayTests : GameTest
     public void TheInGameMenuPausesTheSceneUntilContinue()
     {
         Play("01_zoom_bed");
-        Click("m_menuButton", 1700f, 100f);
+        Click("m_menuButton");
         Run("wait 30");
         Assert.Equal("ingame_menu", Top());
         Assert.True(Scene.CurrentScene.frozen);
         Assert.True(IngamePanel.instance.frozen);
-        Click("m_btnContinue", 960f, 600f);
+        Click("m_btnContinue");
         Run("wait 30");
         Assert.Equal("01_zoom_bed", Top());
         Assert.False(Scene.CurrentScene.frozen);
@@ -218,18 +195,18 @@ public class PlayTests : GameTest
     public void TheMainMenuSavesAndContinueRestoresTheLocationWithItsTasksAndTools()
     {
         Play("01_zoom_bed");
-        Click("zone_takeDial", 900f, 500f, 2);
+        Click("zone_takeDial");
         Run("wait 30");
-        Click("m_btOk", 960f, 300f);
+        Click("m_btOk");
         Run("wait 60");
-        Click("m_menuButton", 1700f, 100f);
+        Click("m_menuButton");
         Run("wait 30");
-        Click("m_btnMainMenu", 960f, 500f);
+        Click("m_btnMainMenu");
         Run("wait 30");
-        Click("m_btnOk", 800f, 400f);
+        Click("m_btnOk");
         Run("wait 60");
         Assert.Equal("main_menu", Top());
-        Click("m_playButton", 500f, 500f);
+        Click("m_playButton");
         Run("wait 60");
         Assert.Equal("01_zoom_bed", Top());
         Assert.Equal("1/4", SlotOf("01_dial").GetObject<TextMesh>("pctitle", true).text);

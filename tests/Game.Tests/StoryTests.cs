@@ -14,12 +14,9 @@ public class StoryTests : GameTest
     [Fact]
     public void ADialogMovieShowsItsSubtitlesInTimeAndEndsAfterItsLength()
     {
-        Directory.CreateDirectory(dataDir);
-        File.WriteAllText(Path.Combine(dataDir, "05_dialog_leonard_2.srt.txt"),
-            "1\n00:00:01,000 --> 00:00:03,000\nMy head!\n\n2\n00:00:04,000 --> 00:00:05,000\nLook here.\n");
-        // In 05_workshop Leonardo's head coming into the inventory starts his dialog movie.
+        // In 05_workshop Leonardo's head coming into the inventory starts his dialog movie, with
+        // the game's 05_dialog_leonard_2.srt: a cue from 1 s to 3 s, another from 4 s to 7 s.
         Start("05_workshop");
-        Localization.rootDirectory = dataDir;
         Tools.Add("05_head_bronelom");
         Run("wait 60");
         string first = Shown("Subtitle text");
@@ -29,10 +26,13 @@ public class StoryTests : GameTest
         string second = Shown("Subtitle text");
         Run("wait 150");
         bool playingAt10s = GameObject.Find("movie_05_dialog_leonard_2") != null;
+        string afterCues = Shown("Subtitle text");
         Run("wait 60");
 
-        Assert.Equal(new[] { "My head!", null, "Look here." }, new[] { first, between, second });
+        Assert.Equal(new[] { "Leonard: You found the robot's head!", null, "Leonard: Take my thoughtscope. It shows what others are thinking." },
+            new[] { first, between, second }.Select(text => text == null ? null : text.Replace("\n", " ")).ToArray());
         Assert.True(playingAt10s);
+        Assert.Null(afterCues);
         Assert.True(GameObject.Find("movie_05_dialog_leonard_2") == null);
         Assert.Equal("image_screen", App.screenStack.Top().name);
         Assert.Empty(errors);
@@ -72,14 +72,9 @@ public class StoryTests : GameTest
         Start("05_workshop");
         Reload("05_workshop", "thoughtscope_in_panel", "05_dreamscope_activated", "05_grenade_thrown");
         bool charged = IngamePanel.instance.animDreamscopeCharged.visible;
-        Run("move 1200 100");
-        UnityEngine.Input.SetMouseButton(0, true);
-        Run("wait 2", "move 800 400", "wait 3");
-        bool found = Dreamscope.found;
-        UnityEngine.Input.SetMouseButton(0, false);
-        Run("wait 60");
+        Run("drag m_zoneDreamscope m_dreascopeRegionHand", "wait 60");
 
-        Assert.True(charged && found);
+        Assert.True(charged);
         Assert.True(GameState.Has("dsr_05_workshop_m_dreascopeRegionHand_activated"));
         Assert.Equal(1f, GameState.Get("dreamscope_animation_showed_count"));
         Assert.False(Dreamscope.charged || Dreamscope.activated || IngamePanel.instance.animDreamscopeCharged.visible);
@@ -159,8 +154,8 @@ public class StoryTests : GameTest
         Run("click m_btnOk", "wait 10");
         TextMesh text = GameObject.Find("01_princess_room/tutorial/window/text_area").GetComponent<TextMesh>();
         string first = text.text;
-        // Step 0 ends on a click on the goals or anywhere on the blocked room.
-        Run("click 500 300", "wait 10");
+        // Step 0 ends on a click on the goals button (or the goals, or anywhere on the blocked room).
+        Run("click m_buttonGoals", "wait 10");
 
         Assert.Equal("yesno_dialog", offer);
         Assert.Equal(Localization.GetString("01_goals", "tutorial"), first);
@@ -201,7 +196,6 @@ public class StoryTests : GameTest
         Start("28_mg_secret");
         Run("wait 30");
         Button help = Engine.objects.Last(o => o.name == "m_helpButton").GetComponent<Button>();
-        help.transform.position = new Vector3(1500, 90, help.transform.position.z);
         Run("click m_helpButton", "wait 10");
         string top = App.screenStack.Top().name;
         string text = GameObject.Find("info_window/m_content").GetComponent<TextMesh>().text;
