@@ -141,25 +141,32 @@ public class GameElement : MouseResponder
 
     public void Hide() { visible = false; }
 
-    // Every element from t up to (not including) top is visible by its own flag.
+    // Every element from t up to (not including) top is visible by its own account.
     static bool VisibleUpTo(Transform t, Transform top)
     {
         for (; t != null && t != top; t = t.parent)
         {
             GameElement e = t.GetComponent<GameElement>();
-            if (e != null && !e.m_visible) return false;
+            if (e != null && !e.visible) return false;
         }
         return true;
     }
 
     /// <summary>
-    /// Enables each renderer at or below this element that is visible up to the root.
+    /// Enables each renderer at or below this element that is visible up to the root. An element
+    /// below that keeps its visibility its own way (it overrides visible: a text button's is its
+    /// renderer) keeps its renderer as it set it.
     /// </summary>
     protected void ApplyVisibility()
     {
         bool shown = visibleInHierarchy;
         foreach (Renderer r in GetComponentsInChildren<Renderer>(true))
+        {
+            GameElement own = r.GetComponent<GameElement>();
+            if (own != null && own != this && own.GetType().GetProperty("visible").DeclaringType != typeof(GameElement))
+                continue;
             r.enabled = shown && VisibleUpTo(r.transform, transform);
+        }
     }
 
     // -- Opacity
@@ -314,11 +321,12 @@ public class GameElement : MouseResponder
     // -- Mouse
 
     /// <summary>
-    /// A hidden element, or one under a hidden element, is not hit.
+    /// One under a hidden element is not hit. Its own hiding is its ignoreMouse (Hide sets it), so
+    /// that a hidden element the game lets take the mouse is hit.
     /// </summary>
     public override bool HitTest(RaycastHit hit)
     {
-        return visibleInHierarchy;
+        return VisibleUpTo(transform.parent, null);
     }
 
     /// <summary>

@@ -1636,19 +1636,25 @@ public class IngamePanel : MouseResponder
     }
 
     /// <summary>
-    /// Public close is immediate: the tip snaps to its hidden place and the timer is destroyed if
-    /// there is one.
+    /// Shows the panel of that type.
     /// </summary>
     public static void Show<T>() where T : GenericPanel<T>
     {
         GenericPanel<T>.Show();
     }
 
+    /// <summary>
+    /// Hides the panel of that type.
+    /// </summary>
     public static void Hide<T>() where T : GenericPanel<T>
     {
         GenericPanel<T>.Hide();
     }
 
+    /// <summary>
+    /// Public close is immediate: the tip snaps to its hidden place and the timer is destroyed if
+    /// there is one.
+    /// </summary>
     public static void HideTip()
     {
         if (s_instance != null)

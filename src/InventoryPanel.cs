@@ -1023,10 +1023,6 @@ public partial class InventoryPanel : GenericPanel<InventoryPanel>
     }
 
     /// <summary>
-    /// Returns true only if a tool was in hand. goBack sends the icon back to its slot. When goBack
-    /// is false, the inventory is reloaded, but only for a complete tool without a zoom.
-    /// </summary>
-    /// <summary>
     /// Drops the tool in hand at once; forever uses it up, so it leaves the inventory. The drop
     /// makes no sound either way. onDropped runs once the tool is out of hand.
     /// </summary>
@@ -1043,6 +1039,10 @@ public partial class InventoryPanel : GenericPanel<InventoryPanel>
         return dropped;
     }
 
+    /// <summary>
+    /// Returns true only if a tool was in hand. goBack sends the icon back to its slot. When goBack
+    /// is false, the inventory is reloaded, but only for a complete tool without a zoom.
+    /// </summary>
     public bool DropActiveTool(bool goBack = true, bool dynamically = true)
     {
         if (m_activeTool != null) {

@@ -47,6 +47,9 @@ public class LoadingAnimation : MonoBehaviour
     {
         transform.Rotate(0f, 0f, -360f * Time.deltaTime);
         if (++m_frames > 1 && !Application.isLoadingLevel)
+        {
             Destroy(gameObject);
+            NotificationCenter.Post("wasLoadingPageLoaded", this);
+        }
     }
 }

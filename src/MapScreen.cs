@@ -89,6 +89,7 @@ public class MapScreen : Screen
 	
 	public override void Start()
 	{
+		NotificationCenter.Post("JournalOpened", this);
 		if (Scene.CurrentScene != null)
 		{
 			GlobalHint.RewriteGameInfo(Scene.CurrentScene);
@@ -742,6 +743,12 @@ public class MapScreen : Screen
 				tutorial.ActivateStep(11);
 			}
 		});
+	}
+
+	public override void OnLeave()
+	{
+		base.OnLeave();
+		NotificationCenter.Post("JournalClosed", this);
 	}
 
 	public override void DoUpdate(float timeDelta)

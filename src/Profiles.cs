@@ -157,7 +157,7 @@ public class Profile {
   public ProfileOptions options = new ProfileOptions();
   public string lastLevel = string.Empty;
   public Map map = new Map();
-  public GlobalHintData GlobalHintData = new GlobalHintData();
+  public GlobalHintData GlobalHintData = GlobalHintData.Initial();
 
   internal Dictionary<string, object> states = new Dictionary<string, object>();
   internal List<Tool> tools = new List<Tool>();
@@ -172,7 +172,7 @@ public class Profile {
     tools.Clear();
     goals.Clear();
     map = new Map();
-    GlobalHintData = new GlobalHintData();
+    GlobalHintData = GlobalHintData.Initial();
   }
 
   /// <summary>
@@ -221,6 +221,7 @@ public class Profile {
     foreach (string page in map.pages) {
       Add(root, "page").SetAttribute("name", page);
     }
+    GlobalHintData.Write(Add(root, "globalHint"));
     string path = Profiles.PathOf(name);
     Directory.CreateDirectory(Path.GetDirectoryName(path));
     doc.Save(path);
@@ -258,6 +259,10 @@ public class Profile {
     }
     foreach (XmlElement e in root.SelectNodes("page")) {
       profile.map.pages.Add(e.GetAttribute("name"));
+    }
+    XmlElement globalHint = (XmlElement)root.SelectSingleNode("globalHint");
+    if (globalHint != null) {
+      profile.GlobalHintData = GlobalHintData.Read(globalHint);
     }
     return profile;
   }

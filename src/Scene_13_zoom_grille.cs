@@ -12,7 +12,7 @@ public class Scene_13_zoom_grille : ZoomSceneRound
 	public override void Awake ()
 	{
 		base.Awake ();
-		m_returnLocationID = "12_pier";
+		m_returnLocationID = "13_pier";
 		m_layerSkull.Hide ();
 	}
 

@@ -33,9 +33,14 @@ public class Screen : GameContainer
         m_inputBlocker.Hide();
     }
 
+    /// <summary>
+    /// Pushes the screen and tells the observers of "ScreenStarted" (a scene hooks the close of the
+    /// zoom it asked for).
+    /// </summary>
     public virtual void Start()
     {
         App.screenStack.Push(this);
+        NotificationCenter.Post("ScreenStarted", this);
     }
 
     public override void FadeIn(float to)

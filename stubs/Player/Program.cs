@@ -13,12 +13,18 @@ public static class Player
 
     static int Main(string[] args)
     {
-        string script = null, data = null, level = null;
+        string script = null, data = null, level = null, collect = null;
         for (int i = 0; i < args.Length; i++)
         {
             if (args[i] == "--data") data = args[++i];
             else if (args[i] == "--level") level = args[++i];
+            else if (args[i] == "--collect") collect = args[++i];
             else script = args[i];
+        }
+        if (collect != null)
+        {
+            Collect(collect);
+            return 0;
         }
         Start(data, level);
         TextReader input = script == null || script == "-" ? System.Console.In : new StreamReader(script);
@@ -53,6 +59,47 @@ public static class Player
             Application.LoadLevelAdditive(level);
         }
         Engine.Step();
+    }
+
+    /// <summary>
+    /// Writes the game's level data (GlobalHintData.c_levelData) as the game's development switch
+    /// (GlobalHint.NeedCollectGameInfo) collects it: what each level of the scene table records of
+    /// itself as it starts alone in a new game.
+    /// </summary>
+    static void Collect(string file)
+    {
+        HashSet<string> table = new HashSet<string>(File.ReadAllLines(Path.Combine(Application.dataPath, "scenes.txt")).Select(l => l.Split(' ')[0]));
+        GlobalHintData all = new GlobalHintData();
+        foreach (string level in Levels.List().Keys.Where(table.Contains))
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "collect-" + Guid.NewGuid().ToString("N"));
+            Application.SetPersistentDataPath(dir);
+            Profiles.Load();
+            Profiles.AddProfile("player", true);
+            Profiles.current.GlobalHintData = new GlobalHintData();
+            Profiles.Save();
+            GlobalHint.NeedCollectGameInfo = true;
+            Start(dir, level);
+            Frames(10);
+            // As the scene records itself when the player leaves it or opens the map.
+            if (Scene.CurrentScene != null) GlobalHint.RewriteGameInfo(Scene.CurrentScene);
+            GlobalHintData data = Profiles.current.GlobalHintData;
+            foreach (KeyValuePair<string, LevelInfo> info in data.GameInfo)
+                if (info.Key == level || !all.GameInfo.ContainsKey(info.Key)) all.GameInfo[info.Key] = info.Value;
+            foreach (KeyValuePair<string, bool> ready in data.MGReadyStatesInfo)
+                if (ready.Key == level || !all.MGReadyStatesInfo.ContainsKey(ready.Key)) all.MGReadyStatesInfo[ready.Key] = ready.Value;
+            foreach (KeyValuePair<string, List<MiniQuestsInfo>> quests in data.MiniQuestsInfo)
+            {
+                if (!all.MiniQuestsInfo.ContainsKey(quests.Key)) all.MiniQuestsInfo[quests.Key] = new List<MiniQuestsInfo>();
+                all.MiniQuestsInfo[quests.Key].AddRange(quests.Value.Where(q => !all.MiniQuestsInfo[quests.Key].Contains(q)));
+            }
+            Engine.Reset();
+            Directory.Delete(dir, true);
+        }
+        System.Xml.XmlDocument doc = new System.Xml.XmlDocument();
+        doc.AppendChild(doc.CreateElement("globalHint"));
+        all.Write(doc.DocumentElement);
+        doc.Save(file);
     }
 
     // The game's registries as a new process starts them (a type initializer cannot run twice): the

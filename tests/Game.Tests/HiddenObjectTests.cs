@@ -115,4 +115,28 @@ public class HiddenObjectTests : GameTest
         Assert.Equal("tool_found_screen", App.screenStack.Top().name);
         Assert.Empty(errors);
     }
+
+    [Fact]
+    public void TowerListSceneUndoesItsPicksOnADecoyAndTenItemsOpenTheSmithy()
+    {
+        Start("18_ho");
+        Tools.Add("20_sandpaper");
+        InventoryPanel.Reload();
+        Run("wait 10", "click tool_20_sandpaper", "click m_zoneApplySandpaper", "wait 60");
+        Run("click m_itemsTrue[0]", "click m_itemsTrue[1]");
+        Assert.Equal(Color.gray, TextColor(1));
+        Assert.True(Element("m_itemsTrue[0]").ignoreMouse);
+
+        Run("click m_itemsFalse[0]");
+        Assert.Equal(Color.white, TextColor(0));
+        Assert.Equal(Color.white, TextColor(1));
+        Assert.False(Element("m_itemsTrue[0]").ignoreMouse);
+
+        for (int i = 0; i < 10; i++)
+            Run("click m_itemsTrue[" + i + "]");
+        Run("wait 30");
+        Assert.True(GameState.Has("18_ho_part_solved"));
+        Assert.Equal("18_entrance_tower", Scene.CurrentScene.name);
+        Assert.Empty(errors);
+    }
 }

@@ -101,6 +101,65 @@ public class PlayTests : GameTest
     }
 
     [Fact]
+    public void AZoomFinishedInPlayClosesAndItsRoomHidesTheWayIn()
+    {
+        Play("01_princess_room");
+        DeclineTutorial();
+        Give("01_ho_key");
+        Click("m_zoneZoomHoLock", 2);
+        Run("wait 30");
+        Take("01_ho_key");
+        Click("m_zoneUsePart");
+        Run("wait 40");
+        Assert.Equal("01_princess_room", Top());
+        Assert.False(Scene.CurrentScene.GetObject<ActiveZone>("m_zoneZoomHoLock").visible);
+        Assert.Empty(errors);
+    }
+
+    [Fact]
+    public void TheDiaryButtonLooksOpenWhileTheMapIsOpen()
+    {
+        Play("01_zoom_bed", "map_in_panel", "map_unlocked_chapter_01", "tutorial_choise_window_showed", "tutorial_is_complete");
+        GameElement open = IngamePanel.instance.GetObject<GameElement>("m_containerDiaryOpen", true);
+        GameElement hover = IngamePanel.instance.GetObject<GameElement>("m_containerDiaryHover", true);
+        Click("m_buttonDiary");
+        Run("wait 30");
+        Assert.True(open.visible && !hover.visible);
+        Click("m_buttonClose");
+        Run("wait 90");
+        Assert.Equal("01_zoom_bed", Top());
+        Assert.True(!open.visible && hover.visible);
+        Assert.Empty(errors);
+    }
+
+    [Fact]
+    public void TheMapLetsThePlayerTravelWhereTheRoomLeadsOnceItsDoorIsOpenAfterARestartToo()
+    {
+        Play("01_princess_room", "map_in_panel", "map_unlocked_chapter_01");
+        DeclineTutorial();
+        Take("01_amulet");
+        Click("m_zoneApplyAmulet");
+        Run("wait 30", "click button_skip", "wait 60");
+        Click("m_buttonDiary");
+        Run("wait 30");
+        Click("m_buttonClose");
+        Run("wait 90", "quit");
+
+        Start("01_zoom_bed");
+        Run("wait 30");
+        Click("m_buttonDiary");
+        Run("wait 30");
+        Assert.Equal(1, Locks());
+        Click("03_catacomb");
+        Run("wait 30");
+        Assert.Equal("map", Top());
+        Click("02_fireplace");
+        Run("wait 30");
+        Assert.Equal("02_fireplace", Scene.CurrentScene.name);
+        Assert.Empty(errors);
+    }
+
+    [Fact]
     public void AFoundToolGoesToTheInventoryAndCountsItsPieces()
     {
         Play("01_zoom_bed");
@@ -155,6 +214,21 @@ public class PlayTests : GameTest
         Assert.False(panel.btnHint.enabled);
         Run("wait " + (Profiles.current.options.hintTime + 1) * 30);
         Assert.True(panel.btnHint.enabled);
+        Assert.Empty(errors);
+    }
+
+    [Fact]
+    public void WithNothingLeftHereTheHintPointsAtTheWayToATaskForAToolInHand()
+    {
+        Play("01_zoom_bed");
+        Click("zone_takeDial");
+        Run("wait 30");
+        Click("m_btOk");
+        Run("wait 60");
+        Give("01_nail");
+        Click("m_hintButton");
+        Assert.True(IngamePanel.instance.hintCircle.visible);
+        Assert.Equal(Scene.CurrentScene.GetObject<ActiveZone>("m_zonePortalBack").globalPos, IngamePanel.instance.hintCircle.globalPos);
         Assert.Empty(errors);
     }
 

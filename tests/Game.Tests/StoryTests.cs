@@ -165,6 +165,16 @@ public class StoryTests : GameTest
     }
 
     [Fact]
+    public void TheTutorialsSkipButtonEndsTheTutorial()
+    {
+        Start("01_princess_room");
+        Run("wait 30", "click m_btnOk", "wait 10", "click skip_button", "wait 10");
+
+        Assert.True(Tutorial.isComplete);
+        Assert.Empty(errors);
+    }
+
+    [Fact]
     public void ACharacterDialogHidesThePanelShowsItsLinesInTurnAndEndsWithItsCallbackOnce()
     {
         // No level of the game opens one; a scene makes it as Scene.ShowDialog does.

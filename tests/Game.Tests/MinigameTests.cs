@@ -1,0 +1,72 @@
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Minigames played from the player to their end: one started by applying its tool, one solved by
+/// dragging.
+/// </summary>
+public class MinigameTests : GameTest
+{
+    // A tool coming into the inventory, then taken from its slot.
+    Tool Give(string tool)
+    {
+        Tool given = Tools.Add(tool);
+        InventoryPanel.Reload();
+        Run("wait 2");
+        return given;
+    }
+
+    void Take(string tool)
+    {
+        Run("click " + InventoryPanel.instance.slots.Find(s => s.tool != null && s.tool.name == tool).name);
+    }
+
+    [Fact]
+    public void SemaphoreIsSolvedOnceItsPaperIsAppliedAndBothRoundsAreSet()
+    {
+        Start("105_mg_simofor");
+        Run("wait 5");
+        Assert.False(MinigameScene.GetReadyToPlayState("105_mg_simofor"));
+        Give("104_paper");
+        Take("104_paper");
+        Run("click m_zoneApplyPaper", "wait 10");
+        Assert.True(MinigameScene.GetReadyToPlayState("105_mg_simofor"));
+
+        // Both rounds' combinations are the dials at 0: from 180, 90, 0 the first dial takes four
+        // 45-degree clicks and the second six; the lever checks them, and the first round resets
+        // the dials to 180, 90, 0.
+        for (int round = 0; round < 2; round++)
+        {
+            for (int i = 0; i < 4; i++)
+                Run("click m_zoneHandle[0]");
+            for (int i = 0; i < 6; i++)
+                Run("click m_zoneHandle[1]");
+            Run("click m_zoneHendle", "wait 60");
+            Assert.True(GameState.Has("35_mg_simafor_first_win_com"));
+            Assert.Equal(round == 1, GameState.Has("105_mg_semaphore_complete"));
+        }
+        Assert.True(GameState.Has("105_mg_simofor_complete"));
+        Assert.Empty(errors);
+    }
+
+    [Fact]
+    public void CypherIsSolvedByDraggingBothCardsOntoTheirPlaces()
+    {
+        Start("16_mg_cypher");
+        Run("wait 5");
+        Give("16_decoder").piecesFound = 2;
+        Take("16_decoder");
+        Run("click m_zoneClickToComplite", "wait 10");
+
+        // The cards' places are the code's own: (1452, 299) and (738, 552) in the 1920x1080 view.
+        Run("drag m_layerD_1 968 199", "wait 30");
+        Assert.True(GameState.Has("m_layerD_1_in_finish"));
+        Assert.False(GameState.Has("m_layerD_2_in_finish"));
+        Run("drag m_layerD_2 492 368", "wait 100");
+        Assert.Equal("tool_found_screen", App.screenStack.Top().name);
+        Run("click m_btOk", "wait 30");
+        Assert.True(GameState.Has(Scene_16_mg_cypher.GS_MG_CYPHER_COMPLITE));
+        Assert.True(Tools.Have("16_paper_cod"));
+        Assert.Empty(errors);
+    }
+}
