@@ -1,4 +1,5 @@
-// Engine stand-in (Unity is not rebuilt): Resources.Load from src/Resources (text as TextAsset), else a blank asset of the asked type.
+// Engine stand-in (Unity is not rebuilt): Resources.Load from src/Resources (text as TextAsset), else a blank asset of the asked type
+// (a texture of 64x64, a mesh of a 64-unit quad from its corner).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -58,6 +59,7 @@ namespace UnityEngine {
         o = type == typeof(GameObject) ? go : (type == typeof(Transform) ? go.transform : go.AddComponent(type));
         go.m_activeSelf = true;
       } else if (type == typeof(Texture) || type == typeof(Texture2D)) o = new Texture2D(64, 64);
+      else if (type == typeof(Mesh)) o = new Mesh { vertices = new[] { Vector3.zero, new Vector3(64, 0, 0), new Vector3(0, 64, 0), new Vector3(64, 64, 0) }, triangles = new[] { 0, 2, 1, 1, 2, 3 } };
       else {
         ConstructorInfo c = type.GetConstructors(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).OrderBy(k => k.GetParameters().Length).First();
         o = (Object)c.Invoke(c.GetParameters().Select(p => p.ParameterType == typeof(int) ? (object)64 : p.ParameterType.IsValueType ? Activator.CreateInstance(p.ParameterType) : null).ToArray());
