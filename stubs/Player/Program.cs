@@ -218,7 +218,7 @@ public static class Player
         UnityEngine.Input.MoveMouse(from.Value);
         Frames(1);
         UnityEngine.Input.SetMouseButton(0, true);
-        Frames(2);
+        Frames(3);
         for (int i = 1; i <= 5; i++)
         {
             UnityEngine.Input.MoveMouse(Vector2.Lerp(from.Value, to.Value, i / 5f));

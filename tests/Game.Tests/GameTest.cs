@@ -44,6 +44,25 @@ public abstract class GameTest : IDisposable
             Player.Run(command);
     }
 
+    /// <summary>
+    /// A tool coming into the inventory, as the game adds it.
+    /// </summary>
+    protected Tool Give(string tool)
+    {
+        Tool given = Tools.Add(tool);
+        InventoryPanel.Reload();
+        Run("wait 2");
+        return given;
+    }
+
+    /// <summary>
+    /// The tool taken from its slot, clicked by name.
+    /// </summary>
+    protected void Take(string tool)
+    {
+        Run("click " + InventoryPanel.instance.slots.Find(s => s.tool != null && s.tool.name == tool).name);
+    }
+
     public void Dispose()
     {
         Application.logMessageReceived -= OnLog;

@@ -120,8 +120,7 @@ public class HiddenObjectTests : GameTest
     public void TowerListSceneUndoesItsPicksOnADecoyAndTenItemsOpenTheSmithy()
     {
         Start("18_ho");
-        Tools.Add("20_sandpaper");
-        InventoryPanel.Reload();
+        Give("20_sandpaper");
         Run("wait 10", "click tool_20_sandpaper", "click m_zoneApplySandpaper", "wait 60");
         Run("click m_itemsTrue[0]", "click m_itemsTrue[1]");
         Assert.Equal(Color.gray, TextColor(1));
@@ -137,6 +136,29 @@ public class HiddenObjectTests : GameTest
         Run("wait 30");
         Assert.True(GameState.Has("18_ho_part_solved"));
         Assert.Equal("18_entrance_tower", Scene.CurrentScene.name);
+        Assert.Empty(errors);
+    }
+
+    [Fact]
+    public void HatchMinigameIsSolvedByDraggingItsFiguresAlongTheirPaths()
+    {
+        Start("08_mg_hatch");
+        Give("06_statuette").piecesFound = 2;
+        Run("wait 10", "click tool_06_statuette", "click m_zoneApplyTables", "wait 30");
+        // A figure keeps to its own paths: a rogue one has none from cell 1 to cell 8.
+        Vector2 before = Element("m_items[1]").pos;
+        Run("drag m_items[1] m_cells[8]", "wait 5");
+        Assert.Equal(before, Element("m_items[1]").pos);
+
+        foreach (string move in "0>4 1>5 2>6 1>9 0>5 2>10 4>8 4>4 1>8 1>12 4>0 5>9 7>11 7>7 7>6 3>7 3>11 3>15 7>2 0>6 5>5 2>9 2>13 5>1 6>10 6>11 0>10 0>14 6>7 6>3".Split(' '))
+        {
+            string[] itemCell = move.Split('>');
+            Run("drag m_items[" + itemCell[0] + "] m_cells[" + itemCell[1] + "]", "wait 5");
+        }
+        Run("wait 30");
+        Assert.True(GameState.Has("08_mf_complit"));
+        Assert.True(GameState.Has("08_mg_hatch_complete"));
+        Assert.Equal("08_fisher_house", Scene.CurrentScene.name);
         Assert.Empty(errors);
     }
 }

@@ -3,24 +3,10 @@ using Xunit;
 
 /// <summary>
 /// Minigames played from the player to their end: one started by applying its tool, one solved by
-/// dragging.
+/// dragging, one solved by clicks.
 /// </summary>
 public class MinigameTests : GameTest
 {
-    // A tool coming into the inventory, then taken from its slot.
-    Tool Give(string tool)
-    {
-        Tool given = Tools.Add(tool);
-        InventoryPanel.Reload();
-        Run("wait 2");
-        return given;
-    }
-
-    void Take(string tool)
-    {
-        Run("click " + InventoryPanel.instance.slots.Find(s => s.tool != null && s.tool.name == tool).name);
-    }
-
     [Fact]
     public void SemaphoreIsSolvedOnceItsPaperIsAppliedAndBothRoundsAreSet()
     {
@@ -67,6 +53,27 @@ public class MinigameTests : GameTest
         Run("click m_btOk", "wait 30");
         Assert.True(GameState.Has(Scene_16_mg_cypher.GS_MG_CYPHER_COMPLITE));
         Assert.True(Tools.Have("16_paper_cod"));
+        Assert.Empty(errors);
+    }
+
+    [Fact]
+    public void GlobeIsSolvedByClickingItsThreeCountriesInOrder()
+    {
+        // The globe answers clicks once the book of 02_zoom_book is open: a save that has it.
+        Start("02_zoom_globe");
+        GameState.Set("02_zoom_book_open_book", true);
+        Profiles.Save();
+        Start("02_zoom_globe");
+        Run("wait 5");
+
+        // A wrong country puts the lit ones out after 0.3 s and the order starts again.
+        Run("click m_parts[6]", "click m_parts[3]", "wait 15");
+        Assert.False(GameState.Has("08_mg_globe_solved"));
+        Run("click m_parts[6]", "click m_parts[12]", "click m_parts[16]", "wait 60");
+        Assert.True(GameState.Has("08_mg_globe_solved"));
+        Run("click m_zoneFindBluekey", "wait 30", "click m_btOk", "wait 100");
+        Assert.True(Tools.Have("02_blue_key"));
+        Assert.True(GameState.Has(minigame_08_globe.GS_ZOOM_CLOSE));
         Assert.Empty(errors);
     }
 }

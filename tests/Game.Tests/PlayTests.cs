@@ -28,21 +28,9 @@ public class PlayTests : GameTest
             Run("click " + name);
     }
 
-    void Give(string tool)
-    {
-        Tools.Add(tool);
-        InventoryPanel.Reload();
-        Run("wait 2");
-    }
-
     InventorySlot SlotOf(string tool)
     {
         return InventoryPanel.instance.slots.Find(s => s.tool != null && s.tool.name == tool);
-    }
-
-    void Take(string tool)
-    {
-        Click(SlotOf(tool).name);
     }
 
     void DeclineTutorial()
