@@ -15,15 +15,11 @@ public class Map {
 
   public int pagesCount { get { return pages.Count; } }
 
-  /// <summary>
-  /// A new page is announced as "JournalAddPage".
-  /// </summary>
   public void AddPage(string page) {
     if (pages.Contains(page)) {
       return;
     }
     pages.Add(page);
-    NotificationCenter.Post("JournalAddPage", this);
   }
 
   public void SortPages() { pages.Sort(string.CompareOrdinal); }

@@ -1771,6 +1771,7 @@ public class Scene : Screen
             if (storyPage.Length > 0)
             {
                 Profiles.current.map.AddPage(storyPage);
+                NotificationCenter.Post("JournalAddPage", this);
             }
         }
                             ));

@@ -329,6 +329,9 @@ public class SunLock
 	/// </summary>
 	private void CheckUnlock()
 	{
+		// A swap turns two sectors: the check waits for the last turn, whose sector is still active.
+		if (System.Array.FindAll(m_sectors, s => s.IsActive()).Length > 1)
+			return;
 		foreach (SunSector sector in m_sectors) 
 			if (!sector.IsOnBasePosition())
 				return;

@@ -7,7 +7,7 @@ using UnityEngine;
 /// its pieces laid in the scene and the zone it is used on. A click picks a piece, which flies to
 /// the item's slot and is gone; a whole item is dragged from the panel onto its zone.
 /// </summary>
-public class SymbolHOScene : Scene
+public class SymbolHOScene : QuestScene
 {
     private const float c_flyTime = 0.6f;
 
@@ -31,11 +31,7 @@ public class SymbolHOScene : Scene
     public override void Start()
     {
         base.Start();
-        if (Profiles.current != null)
-            Profiles.current.lastLevel = name;
         GenericPanel<InventoryPanel>.Hide();
-        GenericPanel<HiddenObjectPanel>.Hide();
-        GenericPanel<MinigamePanel>.Hide();
         SymbolHOPanel.Clear();
         GenericPanel<SymbolHOPanel>.Show();
     }

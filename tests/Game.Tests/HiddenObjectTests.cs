@@ -45,7 +45,7 @@ public class HiddenObjectTests : GameTest
     }
 
     [Fact]
-    public void SymbolSceneFillsItsSlotsWithPiecesAndUsesTheWholeItem()
+    public void SymbolSceneFillsItsSlotsWithPiecesUsesTheWholeItemAndReturnsToItsRoom()
     {
         Start("01_ho");
         Run("wait 5");
@@ -66,6 +66,8 @@ public class HiddenObjectTests : GameTest
         Assert.True(GameState.Has("01_ho_needles_used"));
         Assert.Equal("01_keys", panel.slots[0].item.name);
         Assert.True(Element("m_layerCorkscrewHandle[0]").visible);
+        Run("click m_returnButton", "wait 30");
+        Assert.Equal("01_princess_room", Scene.CurrentScene.name);
         Assert.Empty(errors);
     }
 

@@ -36,6 +36,28 @@ public class MinigameTests : GameTest
     }
 
     [Fact]
+    public void SunIsSolvedByUndoingItsScrambleAndOpensOnce()
+    {
+        int wins = 0;
+        Application.LogCallback count = (text, trace, type) => { if (text.StartsWith("win!")) wins++; };
+        Application.logMessageReceived += count;
+        Start("36_mg_sun");
+        Run("wait 5");
+        Give("38_staff");
+        Take("38_staff");
+        Run("click m_zoneApplySunrays", "wait 10");
+
+        // The staff scrambles the disc by the swaps 1-5, 3-5, 2-4, 4-6; the triangles undo them.
+        foreach (string triangle in new[] { "02", "06", "01", "03" })
+            Run("click m_zoneTriangle" + triangle, "wait 40");
+        Run("wait 20");
+        Application.logMessageReceived -= count;
+        Assert.Equal(1, wins);
+        Assert.True(GameState.Has(Scene_36_mg_sun.GS_UNLOCKED));
+        Assert.Empty(errors);
+    }
+
+    [Fact]
     public void CypherIsSolvedByDraggingBothCardsOntoTheirPlaces()
     {
         Start("16_mg_cypher");

@@ -105,18 +105,21 @@ public class PlayTests : GameTest
     }
 
     [Fact]
-    public void TheDiaryButtonLooksOpenWhileTheMapIsOpen()
+    public void TheDiaryButtonLooksOpenWhileTheMapIsOpenAndOpensItAgain()
     {
         Play("01_zoom_bed", "map_in_panel", "map_unlocked_chapter_01", "tutorial_choise_window_showed", "tutorial_is_complete");
         GameElement open = IngamePanel.instance.GetObject<GameElement>("m_containerDiaryOpen", true);
         GameElement hover = IngamePanel.instance.GetObject<GameElement>("m_containerDiaryHover", true);
         Click("m_buttonDiary");
-        Run("wait 30");
+        Run("move 640 360", "wait 30");
         Assert.True(open.visible && !hover.visible);
         Click("m_buttonClose");
         Run("wait 90");
         Assert.Equal("01_zoom_bed", Top());
         Assert.True(!open.visible && hover.visible);
+        Click("m_buttonDiary");
+        Run("wait 30");
+        Assert.Equal("map", Top());
         Assert.Empty(errors);
     }
 
