@@ -105,6 +105,33 @@ public class PlayTests : GameTest
     }
 
     [Fact]
+    public void ThePortraitsThreeKeysPutInAndTurnedOpenTheSecretDoor()
+    {
+        Play("01_princess_room");
+        DeclineTutorial();
+        Give("02_red_key");
+        Give("02_blue_key");
+        Give("01_green_key");
+        Click("m_zoneClickForPortreit");
+        Run("wait 30");
+        Click("m_zonePortrait", 2);
+        Run("wait 30");
+        foreach (string[] key in new[] { new[] { "02_red_key", "Red" }, new[] { "02_blue_key", "Blue" }, new[] { "01_green_key", "Green" } })
+        {
+            Take(key[0]);
+            Click("m_zone" + key[1] + "Key");
+            Run("wait 10");
+            Click("m_zoneClick" + key[1] + "Key");
+            Run("wait 10");
+        }
+        Run("wait 60");
+        Assert.Equal("01_princess_room", Top());
+        Assert.True(GameState.Has("01_open_door"));
+        Assert.True(Scene.CurrentScene.GetObject<ActiveZone>("m_zoneSecretDoor").visible);
+        Assert.Empty(errors);
+    }
+
+    [Fact]
     public void TheDiaryButtonLooksOpenWhileTheMapIsOpen()
     {
         Play("01_zoom_bed", "map_in_panel", "map_unlocked_chapter_01", "tutorial_choise_window_showed", "tutorial_is_complete");
