@@ -18,18 +18,20 @@ public class MinigameTests : GameTest
         Run("click m_zoneApplyPaper", "wait 10");
         Assert.True(MinigameScene.GetReadyToPlayState("105_mg_simofor"));
 
-        // Both rounds' combinations are the dials at 0: from 180, 90, 0 the first dial takes four
-        // 45-degree clicks and the second six; the lever checks them, and the first round resets
-        // the dials to 180, 90, 0.
-        for (int round = 0; round < 2; round++)
+        // Each round's three combinations (m_winCom_1..6 of the scene's line), dial by dial: a click
+        // turns a dial 45 degrees, the lever checks the dials, and each round starts at 180, 90, 0.
+        int[,] combinations = { { 45, 0, 135 }, { 225, 180, 315 }, { 90, 45, 270 }, { 315, 135, 90 }, { 0, 225, 180 }, { 135, 315, 45 } };
+        int[] dials = { 180, 90, 0 };
+        for (int c = 0; c < 6; c++)
         {
-            for (int i = 0; i < 4; i++)
-                Run("click m_zoneHandle[0]");
-            for (int i = 0; i < 6; i++)
-                Run("click m_zoneHandle[1]");
+            if (c == 3)
+                dials = new[] { 180, 90, 0 };
+            for (int d = 0; d < 3; d++)
+                for (; dials[d] != combinations[c, d]; dials[d] = (dials[d] + 45) % 360)
+                    Run("click m_zoneHandle[" + d + "]");
             Run("click m_zoneHendle", "wait 60");
-            Assert.True(GameState.Has("35_mg_simafor_first_win_com"));
-            Assert.Equal(round == 1, GameState.Has("105_mg_semaphore_complete"));
+            Assert.Equal(c >= 2, GameState.Has("35_mg_simafor_first_win_com"));
+            Assert.Equal(c == 5, GameState.Has("105_mg_semaphore_complete"));
         }
         Assert.True(GameState.Has("105_mg_simofor_complete"));
         Assert.Empty(errors);
