@@ -308,14 +308,14 @@ public class GameElement : MouseResponder
     }
 
     /// <summary>
-    /// Turns by angle degrees over time seconds.
+    /// Turns to angle degrees over time seconds, from the angle it has: 360 more is a whole turn more.
     /// </summary>
     public void Rotate(float angle, float time)
     {
         if (time <= 0f)
-            this.angle += angle;
+            this.angle = angle;
         else
-            RunAction(Actions.RotateBy.Create(time, angle));
+            RunAction(Actions.RotateBy.Create(time, angle - transform.eulerAngles.z));
     }
 
     // -- Mouse

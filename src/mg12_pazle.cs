@@ -52,7 +52,7 @@ public class mg12_pazle : GameContainer
         if (m_solved || m_turns == null || i < 0)
             return;
         m_turns[i] = (m_turns[i] + 1) % 4;
-        m_pieces[i].Rotate(90f, c_turnTime);
+        m_pieces[i].Rotate(m_pieces[i].angle + 90f, c_turnTime);
         if (Array.TrueForAll(m_turns, t => t == 0))
         {
             m_solved = true;
