@@ -132,6 +132,25 @@ public class PlayTests : GameTest
     }
 
     [Fact]
+    public void TheSafesDialTurnedToItsPasswordOpensTheFourBolts()
+    {
+        Play("31_hangar");
+        Run("wait 270");
+        Give("29_stetoscope");
+        Click("m_zoneZoomSafe", 2);
+        Run("wait 40");
+        Take("29_stetoscope");
+        Click("m_zoneApplyStetoscope");
+        Run("wait 60");
+        // 70 turning right, 20 left, 90 right, 40 left: a click turns the dial 36 degrees, ten on its scale.
+        foreach (int clicks in new[] { 7, 5, 7, 5 })
+            for (int i = 0; i < clicks; i++)
+                Run("click m_zoneTurnHandle", "wait 20");
+        Assert.True(GameState.Has("31_zoom_safe_password_solved"));
+        Assert.Empty(errors);
+    }
+
+    [Fact]
     public void TheDiaryButtonLooksOpenWhileTheMapIsOpenAndOpensItAgain()
     {
         Play("01_zoom_bed", "map_in_panel", "map_unlocked_chapter_01", "tutorial_choise_window_showed", "tutorial_is_complete");
