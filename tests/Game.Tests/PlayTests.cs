@@ -69,22 +69,24 @@ public class PlayTests : GameTest
     }
 
     [Fact]
-    public void TheMapShowsTheUnlockedChapterAndTravelsToAVisitedScene()
+    public void TheMapShowsTheChaptersLocationsAndTravelsOnlyWhereTheSceneLeads()
     {
-        Play("01_zoom_bed", "map_in_panel", "map_unlocked_chapter_01", "tutorial_choise_window_showed", "tutorial_is_complete");
+        Play("35_cage", "map_in_panel", "map_unlocked_chapter_09", "tutorial_choise_window_showed", "tutorial_is_complete");
         Click("m_buttonDiary");
         Run("wait 30");
         Assert.Equal("map", Top());
-        JournalPicture room = Object.FindObjectsOfType<JournalPicture>().Single(p => p.name == "01_princess_room");
-        Assert.NotNull(room.onMouseClick);
-        Assert.Equal(2, Locks());
+        Assert.Equal(8, Profiles.current.map.currentPage);
+        Assert.Equal(8, Object.FindObjectsOfType<JournalPicture>().Count());
+        Assert.Equal(3, Locks());
         Click("m_buttonRight");
-        Assert.Equal(1, Profiles.current.map.currentPage);
         Assert.Equal(2, Locks());
         Click("m_buttonLeft");
-        Click("01_princess_room");
+        Click("37_career_bottom");
         Run("wait 30");
-        Assert.Equal("01_princess_room", Scene.CurrentScene.name);
+        Assert.Equal("map", Top());
+        Click("33_house_indoor");
+        Run("wait 30");
+        Assert.Equal("33_house_indoor", Scene.CurrentScene.name);
         Assert.Empty(errors);
     }
 
