@@ -197,12 +197,13 @@ bool trueNumber;
         {  
             m_mg5.Hide();
             m_openHatch00297.Hide();
+            m_digitContainers[indexDigit].Show();
             m_digitContainers[indexDigit]
             .renderer.material.mainTexture =
                 m_digits[digit];
             // Digit and password character are compared as chars, e.g. digit 5 at index 1 matches
             // '5' in "1589".
-            if(passNumber[indexDigit].Equals(digit.ToString()[0]) )
+            if(rightDigit == indexDigit && passNumber[indexDigit].Equals(digit.ToString()[0]) )
             {
                 Debug.Log("right number " + digit);
                 // rightDigit only reaches 3 on a fully correct prefix, so this branch fires only

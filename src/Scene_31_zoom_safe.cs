@@ -218,7 +218,7 @@ public class Scene_31_zoom_safe : ZoomSceneWide
 			int hideDigit = indexDigit;
 			m_stetoskopIdle.StopAndHide();
 			m_stetoskopAction.ShowAndPlay();
-			m_stetoskopAction.onFinish += delegate (CompositionSequence finish)
+			m_stetoskopAction.onFinish = delegate (CompositionSequence finish)
 			{
 				m_stetoskopAction.StopAndHide();
 				m_stetoskopIdle.ShowAndPlay();

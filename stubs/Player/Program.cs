@@ -208,22 +208,23 @@ public static class Player
         Frames(2);
     }
 
-    // "drag FROM TO", each a place as click takes it: a press at one, a move over a few frames to the other,
-    // a release there.
+    // "drag FROM TO...", each a place as click takes it: a press at the first, a move over a few frames to each
+    // next one in turn, a release at the last.
     static void Drag(string places)
     {
         List<string> words = Words(places);
-        Vector2? from = Where(words), to = words.Count > 0 ? Where(words) : null;
-        if (from == null || to == null) return;
+        Vector2? from = Where(words);
+        if (from == null || words.Count == 0) return;
         UnityEngine.Input.MoveMouse(from.Value);
         Frames(1);
         UnityEngine.Input.SetMouseButton(0, true);
         Frames(3);
-        for (int i = 1; i <= 5; i++)
-        {
-            UnityEngine.Input.MoveMouse(Vector2.Lerp(from.Value, to.Value, i / 5f));
-            Frames(1);
-        }
+        for (Vector2? to = Where(words); to != null; from = to, to = words.Count > 0 ? Where(words) : null)
+            for (int i = 1; i <= 5; i++)
+            {
+                UnityEngine.Input.MoveMouse(Vector2.Lerp(from.Value, to.Value, i / 5f));
+                Frames(1);
+            }
         UnityEngine.Input.SetMouseButton(0, false);
         Frames(2);
     }

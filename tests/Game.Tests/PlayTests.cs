@@ -144,11 +144,63 @@ public class PlayTests : GameTest
         Take("29_stetoscope");
         Click("m_zoneApplyStetoscope");
         Run("wait 60");
+        Sprite[] bolts = Enumerable.Range(0, 4).Select(i => Scene.CurrentScene.GetObject<Sprite>("m_locks[" + i + "]")).ToArray();
+        float[] shut = bolts.Select(b => b.transform.localPosition.x).ToArray();
         // 70 turning right, 20 left, 90 right, 40 left: a click turns the dial 36 degrees, ten on its scale.
         foreach (int clicks in new[] { 7, 5, 7, 5 })
             for (int i = 0; i < clicks; i++)
                 Run("click m_zoneTurnHandle", "wait 20");
         Assert.True(GameState.Has("31_zoom_safe_password_solved"));
+        Run("wait 60");
+        // Each bolt slides aside once.
+        Assert.Equal(shut.Select(x => x + 30), bolts.Select(b => b.transform.localPosition.x));
+        Assert.Empty(errors);
+    }
+
+    [Fact]
+    public void ThePultShowsEachDigitPressedAndTakesOnlyItsCode()
+    {
+        Play("25_control_panel");
+        Run("wait 270");
+        Give("25_key_card");
+        Give("26_paper_code");
+        Click("m_zoneZoomPult", 2);
+        Run("wait 40");
+        Take("25_key_card");
+        Click("m_zoneUsedCard");
+        Run("wait 90");
+        Take("26_paper_code");
+        Click("m_zoneUseNumberCode");
+        Run("wait 30");
+        foreach (string key in new[] { "2", "5", "8", "9", "Enter", "9" })
+            Click(key == "Enter" ? "m_zoneNumEnter" : "zone_num_" + key);
+        Sprite last = Scene.CurrentScene.GetObject<Sprite>("m_digitContainers[3]");
+        Assert.True(last.visible);
+        Assert.Equal("m_digits[9]", last.renderer.material.mainTexture.name);
+        Assert.False(GameState.Has("25_zoom_pult_code_solved"));
+        foreach (string key in new[] { "Enter", "Enter", "Enter", "Enter", "1", "5", "8", "9" })
+            Click(key == "Enter" ? "m_zoneNumEnter" : "zone_num_" + key);
+        Assert.True(GameState.Has("25_zoom_pult_code_solved"));
+        Assert.Empty(errors);
+    }
+
+    [Fact]
+    public void ThePhonesNumberDialledFromTheFirstTurnGetsThrough()
+    {
+        Play("16_phone", "16_phone_wire_isolated");
+        Run("wait 270");
+        Give("16_paper_cod");
+        Click("m_zoomPhone", 2);
+        Run("wait 40");
+        Click("m_zoneTrubka");
+        Run("wait 60");
+        Take("16_paper_cod");
+        Click("m_zoneApplyNumber");
+        Run("wait 60");
+        // Each digit: from its hole past the lower ones to the finger stop.
+        foreach (char digit in "851733")
+            Run("drag " + string.Join(" ", Enumerable.Range(1, digit - '0').Reverse().Select(d => "zone_number_" + d)) + " 585 670", "wait 40");
+        Assert.True(GameState.Has("16_zoom_phone_number_entered"));
         Assert.Empty(errors);
     }
 
