@@ -100,6 +100,11 @@ public class ArrowsSwitcher : MonoBehaviourEx
 
 	public void Enable()
 	{
+		if(m_cycledScroll)
+		{
+			m_btnLeft.Enable();
+			m_btnRight.Enable();
+		}
 		UpdateBtnStateAndCorrectIndex();
 		m_isEnabled = true;
 	}
@@ -118,6 +123,7 @@ public class ArrowsSwitcher : MonoBehaviourEx
 
 		m_btnLeft.ignoreMouse = false;
 		m_btnRight.ignoreMouse = false;
+		m_isShowed = true;
 	}
 
 	public void Hide()
@@ -127,5 +133,6 @@ public class ArrowsSwitcher : MonoBehaviourEx
 
 		m_btnLeft.ignoreMouse = true;
 		m_btnRight.ignoreMouse = true;
+		m_isShowed = false;
 	}
 }
