@@ -135,7 +135,7 @@ public abstract class ChangeKey<T> : MonoBehaviourEx {
       m_Direction = false;
       m_ValueIndex = keyValues.Count - 1;
     }
-    Value = keyValues[0];
+    Value = keyValues[m_ValueIndex];
     return this;
   }
 
@@ -166,7 +166,7 @@ public abstract class ChangeKey<T> : MonoBehaviourEx {
         if (m_ValueIndex > this.ValueList.Count - 2)
         {
           m_ValueIndex = this.ValueList.Count - 1;
-          if (m_Type == ChangeType.StartToEnd)
+          if (m_Type == ChangeType.StartToEnd || m_Type == ChangeType.None)
           {
             isFinished= true;
             return this.ValueList[m_ValueIndex];
@@ -201,7 +201,7 @@ public abstract class ChangeKey<T> : MonoBehaviourEx {
         // value. PingPongCycled turns forward at 0 and fires onDirChange then onPong.
         if (m_ValueIndex < 1)
         {
-          if (m_Type == ChangeType.PingPong)
+          if (m_Type == ChangeType.PingPong || m_Type == ChangeType.EndToStart)
           {
             this.isFinished = true;
             return this.ValueList[m_ValueIndex];
@@ -277,17 +277,18 @@ public abstract class ChangeKey<T> : MonoBehaviourEx {
 
   public bool isPaused {
     get {
-      return enabled;
+      return !enabled;
     }
     set {
-      this.enabled = value;
+      this.enabled = !value;
     }
   }
 
   public void Begin()
   {
     m_CurrentTime = 0;
-    m_ValueIndex = 0;
+    m_Direction = !(m_Type == ChangeType.EndToStart || m_Type == ChangeType.EndToStartCycled);
+    m_ValueIndex = m_Direction ? 0 : this.ValueList.Count - 1;
   }
 
   /// <summary>
