@@ -40,6 +40,7 @@ public class ChangePath: MonoBehaviourEx {
       return mIsClosed;
     }
     set {
+      mIsClosed = value;
       if (value)
       {
         if (IsCurve)
@@ -47,11 +48,14 @@ public class ChangePath: MonoBehaviourEx {
           Curvize(mGranularity, mIsClosed);
         }
       }
+      else if (IsCurve)
+      {
+          Curvize(mGranularity, mIsClosed);
+      }
       else
       {
           mCurvePoints.Clear();
       }
-      mIsClosed = value;
     }
   }
 
