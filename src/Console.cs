@@ -214,8 +214,8 @@ public class Console : MonoBehaviourEx
             }
             else
             {
-                // The keyboard opens on show and is set inactive at once; the text field only
-                // copies its input while it is active.
+                // The keyboard opens on show and is set inactive at once; the text field
+                // copies its input until the keyboard is done.
                 m_iPhoneKeyboard = TouchScreenKeyboard.Open(string.Empty, TouchScreenKeyboardType.Default, false);
                 m_iPhoneKeyboard.active = false;
             }
@@ -552,8 +552,15 @@ public class Console : MonoBehaviourEx
                     currentTreeName = currentTreeName.Remove(0,1);
                     currentTree = currentTree.Remove(0,1);
                     // The root-to-leaf path is built in reverse (">child>parent"), so sorting
-                    // groups by leaf name; identical paths throw on Add.
-                    sortedList.Add( currentTreeName, currentTree );
+                    // groups by leaf name; identical paths share one entry, one line each.
+                    if( sortedList.ContainsKey( currentTreeName ) )
+                    {
+                        sortedList[ currentTreeName ] = sortedList[ currentTreeName ] + "\n" + currentTree;
+                    }
+                    else
+                    {
+                        sortedList.Add( currentTreeName, currentTree );
+                    }
                 }
             }
 
@@ -607,7 +614,7 @@ public class Console : MonoBehaviourEx
             m_command, style);
 
         // iphone hack
-        if (m_iPhoneKeyboard != null && m_iPhoneKeyboard.active && !m_iPhoneKeyboard.done)
+        if (m_iPhoneKeyboard == null || !m_iPhoneKeyboard.done)
         {
             m_command = newCmdString;
         }
