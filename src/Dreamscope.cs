@@ -149,16 +149,19 @@ public static class Dreamscope
     }
 
     /// <summary>
-    /// The template passed in is always instantiated, so each call makes a new copy, and the
-    /// previous copy is destroyed only when it differs from the template.
+    /// The template passed in is instantiated whenever nothing is showing, so each such call makes a
+    /// new copy, and the previous copy is destroyed only when it differs from the template.
     /// </summary>
     public static void ShowAnimation(CompositionSequence anim, float yOffset = 0)
     {
-        if (m_currentAnim != null && !m_currentAnim.Equals(anim))
+        if (!showing)
         {
-            m_currentAnim.Destroy();
+            if (m_currentAnim != null && !m_currentAnim.Equals(anim))
+            {
+                m_currentAnim.Destroy();
+            }
+            m_currentAnim = anim != null ? (CompositionSequence)GameObject.Instantiate(anim) : null;
         }
-        m_currentAnim = (CompositionSequence)GameObject.Instantiate(anim);
 
         if (IngamePanel.instance != null && m_currentAnim != null)
         {
