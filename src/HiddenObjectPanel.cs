@@ -66,7 +66,7 @@ public class HiddenObjectPanel : GenericPanel<HiddenObjectPanel> {
 
     public override void ShowThis() {
         base.ShowThis();
-        instance.ReturnPortal.y -= 960;
+        instance.ReturnPortal.y -= 1000;
     }
     //--------------------------------------------------------------------------
     void Awake() {
