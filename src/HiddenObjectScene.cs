@@ -166,7 +166,8 @@ public class HiddenObjectScene : Scene
                 AddTimer(0.5f, (t) => CreateReturnPortal()); //add little pause to see portal creation in editor (panel when appear slides so big problems aren't been seen)
 		}
 
-		Profiles.current.Save();
+		if (Profiles.current != null)
+			Profiles.current.Save();
         
         gameObject.AddComponent<ZoomedScreen>();
 
@@ -264,10 +265,10 @@ public class HiddenObjectScene : Scene
 	{
 		FindObjectTask task = AddFindObjectTask(refObjectName, trigger);
 		// The task stays enclosed until its activate tag is stored in the game state.
-		task.enclosed = !GameState.Has(FindObjectActivateTag(refObjectName));
+		task.enclosed = !GameState.Has(FindObjectActivateTag(task.reference.name));
 		if (!task.complete && task.enclosed)
 		{
-			HiddenObjectPanel.HighlightAZEnclosedItem(refObjectName, true);
+			HiddenObjectPanel.HighlightAZEnclosedItem(task.reference.name, true);
 		}
 		return task;
 	}
@@ -490,7 +491,8 @@ public class HiddenObjectScene : Scene
 	{
 		CheckForComplete();
 
-		m_returnPortal.ignoreMouse = true; //not to return in level when complete
+		if (m_returnPortal != null)
+			m_returnPortal.ignoreMouse = true; //not to return in level when complete
 	}
 
     private List<HOItem> GetBannedItemsForCurrentState()
@@ -638,8 +640,8 @@ public class HiddenObjectScene : Scene
 		{
 			FindObjectTask task = t as FindObjectTask;
 
-			// Every subtask is assumed to be a FindObjectTask here.
-			if (task.complete)
+			// Subtasks that are not FindObjectTasks are skipped here.
+			if (task == null || task.complete)
 				continue;			
 			
 			HOItem hoItem = task.reference.GetComponent<HOItem>();
