@@ -77,6 +77,7 @@ public class ImageScreen : Screen {
     public void Close(MouseResponder closeZone) {
         m_fade.ignoreMouse = true;
         m_zoneClose.ignoreMouse = true;
+        m_btOk.ignoreMouse = true;
         if (m_screenStack != null) {
             m_screenStack.Pop(this);
         }
