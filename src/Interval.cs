@@ -98,15 +98,11 @@ public class Interval
 
     public static Interval operator +(Interval interv, int num)
     {
-        interv.m_min += (num * interv.m_step);
-        interv.m_max += (num * interv.m_step);
-        return interv;
+        return new Interval(interv.m_min + (num * interv.m_step), interv.m_max + (num * interv.m_step), interv.m_step);
     }
 
     public static Interval operator -(Interval interv, int num)
     {
-        interv.m_min -= (num * interv.m_step);
-        interv.m_max -= (num * interv.m_step);
-        return interv;
+        return new Interval(interv.m_min - (num * interv.m_step), interv.m_max - (num * interv.m_step), interv.m_step);
     }
 }
