@@ -1080,8 +1080,10 @@ public partial class InventoryPanel : GenericPanel<InventoryPanel>
             }
             else if (m_activeTool.pieces <= 1 || m_activeTool.piecesFound >= m_activeTool.pieces)
             {
-                if (m_activeTool.inventoryZoom == null)
+                if (m_activeTool.inventoryZoom == null) {
+                    m_activeTool = null;
                     Reload();
+                }
             }
             
             if (m_activeToolIconContainer != null && m_activeToolIcon == null)
