@@ -65,8 +65,8 @@ public static class Levels
 		dictionary.Add("04_mg_fish", "Assets/scenes/04_mg_fish/04_mg_fish.unity");
 		dictionary.Add("05_workshop", "Assets/scenes/05_workshop/05_workshop.unity");
 		dictionary.Add("05_zoom_fish", "Assets/scenes/05_workshop/05_zoom_fish.unity");
-		dictionary.Add("05_zoom_loading", "Assets/scenes/05_workshop/05_zoom_loading");
-		dictionary.Add("05_zoom_window", "Assets/scenes/05_workshop/05_zoom_window");
+		dictionary.Add("05_zoom_loading", "Assets/scenes/05_workshop/05_zoom_loading.unity");
+		dictionary.Add("05_zoom_window", "Assets/scenes/05_workshop/05_zoom_window.unity");
 		dictionary.Add("05_mg_bronelom_constructor", "Assets/scenes/05_mg_bronelom_constructor/05_mg_bronelom_constructor.unity");
 		// The file name here has no underscore after the number, unlike the key.
 		dictionary.Add("06_channel", "Assets/scenes/06_channel/06channel.unity");
@@ -114,8 +114,8 @@ public static class Levels
 		dictionary.Add("13_zoom_buoy", "Assets/scenes/13_pier/13_zoom_buoy.unity");
 		// The value is used exactly as written, including any characters after ".unity". Whatever
 		// consumes these paths receives the string unchanged.
-		dictionary.Add("13_zoom_dragon", "Assets/scenes/13_pier/13_zoom_dragon.unity ");
-		dictionary.Add("13_zoom_powderbag", "Assets/scenes/13_pier/13_zoom_powderbag.unity ");
+		dictionary.Add("13_zoom_dragon", "Assets/scenes/13_pier/13_zoom_dragon.unity");
+		dictionary.Add("13_zoom_powderbag", "Assets/scenes/13_pier/13_zoom_powderbag.unity");
 		dictionary.Add("14_rock_passage", "Assets/scenes/14_rock_passage/14_rock_passage.unity");
 		dictionary.Add("14_zoom_grille", "Assets/scenes/14_rock_passage/14_zoom_grille.unity");
 		dictionary.Add("14_zoom_logjam", "Assets/scenes/14_rock_passage/14_zoom_logjam.unity");
