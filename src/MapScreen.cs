@@ -95,9 +95,8 @@ public class MapScreen : Screen
 			GlobalHint.RewriteGameInfo(Scene.CurrentScene);
 		}
 
-		// When no scene is current, the else branch runs and dereferences Scene.CurrentScene, so
-		// this screen expects a current scene whenever it opens.
-		if (Scene.CurrentScene != null && Scene.CurrentScene.name != "12_zoom_CS")
+		// When no scene is current, the tip zone is hidden.
+		if (Scene.CurrentScene == null || Scene.CurrentScene.name != "12_zoom_CS")
 			m_zoneTip12.Hide();
 		else 
 			Scene.CurrentScene.ShowTipOnClick(m_zoneTip12, new string[] {"12_CS_map_tip"});
@@ -375,9 +374,10 @@ public class MapScreen : Screen
 			m_currentPageObject.transform.localPosition = new Vector3(0f, 0f, -1f);
 		}
         
-        // Runs even when instantiation failed. MarkScenes reads m_currentPageObject without a null
-        // check.
-        MarkScenes(); 
+        // Runs only when a page object exists, since MarkScenes reads m_currentPageObject without
+        // a null check.
+        if (m_currentPageObject != null)
+            MarkScenes(); 
 	}
 
 	
@@ -773,7 +773,7 @@ public class MapScreen : Screen
 		}
 		// A missing scene, or a name whose prefix is not a number, gives level 0 and a null scene
 		// name; the page switch then falls back to page 0.
-		if (currentScene == null || !int.TryParse (currentSceneName.Substring (0, currentSceneName.IndexOf ('_')), out levelNum))
+		if (currentScene == null || currentSceneName.IndexOf ('_') < 0 || !int.TryParse (currentSceneName.Substring (0, currentSceneName.IndexOf ('_')), out levelNum))
 		{
 			levelNum = 0;
 		} 
