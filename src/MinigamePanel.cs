@@ -191,8 +191,11 @@ public class MinigamePanel : GenericPanel<MinigamePanel>
     public override void ShowThis()
     {
         base.ShowThis();
-        m_skipButton.enabled = true;
-        m_skipButton.Show();
+        if (Profiles.current.options.showSkip)
+        {
+            m_skipButton.enabled = true;
+            m_skipButton.Show();
+        }
         m_helpButton.Enable();
         if (m_ramka != null)
             m_ramka.Show();
