@@ -27,8 +27,8 @@ public class MobileCharacterDialog : CharacterDialog
 		}
 		remove
 		{
-			if(m_movie == null)	m_onFinish -= value;
-			else			m_movie.onFinish -= value;
+			m_onFinish -= value;
+			if(m_movie != null)	m_movie.onFinish -= value;
 		}
 	}
 	
