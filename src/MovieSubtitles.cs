@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Text;
 using System.Xml;
@@ -217,10 +218,10 @@ public class MovieSubtitles
 			XmlNode xmlNode = xmlNodeList[i];
 			Subtitle subtitle = new Subtitle();
 			subtitle.id = int.Parse(xmlNode.Attributes.GetNamedItem("id").Value);
-			// float.Parse uses the current culture's decimal separator. A missing attribute
+			// float.Parse uses the invariant culture's decimal separator. A missing attribute
 			// throws.
-			subtitle.startTime = float.Parse(xmlNode.Attributes.GetNamedItem("timeStart").Value);
-			subtitle.endTime = float.Parse(xmlNode.Attributes.GetNamedItem("timeEnd").Value);
+			subtitle.startTime = float.Parse(xmlNode.Attributes.GetNamedItem("timeStart").Value, CultureInfo.InvariantCulture);
+			subtitle.endTime = float.Parse(xmlNode.Attributes.GetNamedItem("timeEnd").Value, CultureInfo.InvariantCulture);
 			subtitle.text = xmlNode.Attributes.GetNamedItem("text").Value;
 			m_subtitles.Add(subtitle.id, subtitle);
 		}
