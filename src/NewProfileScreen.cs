@@ -108,7 +108,7 @@ public class NewProfileScreen : RequestDialog<string> {
     public override void DoUpdate(float timeDelta)
     {
         base.DoUpdate(timeDelta);
-        if (Input.GetKeyUp(KeyCode.Escape))
+        if (Input.GetKeyUp(KeyCode.Escape) && m_btnCancel.enabled)
         {
             m_btnCancel.onMouseClick(null);
         }
