@@ -188,14 +188,16 @@ public class PanZoomCameraController : CameraController {
   /// or is picked.
   /// </summary>
   private void ScrollByFingerDrag() {
-    if (GenericPanel<InventoryPanel>.instance.activeTool != null) {
-      Debug.Log ("activeTool " + ( GenericPanel<InventoryPanel>.instance.activeTool.name ));
-    }
-    if (GenericPanel<InventoryPanel>.instance.activeToolIcon != null) {
-      Debug.Log ("tool_picked " + ( GenericPanel<InventoryPanel>.instance.activeToolIcon.name ));
-    }
-    if (GenericPanel<InventoryPanel>.instance.activeTool != null || GenericPanel<InventoryPanel>.instance.activeToolIcon != null || GenericPanel<InventoryPanel>.instance.tool_picked) {
-      return;
+    if (GenericPanel<InventoryPanel>.instance) {
+      if (GenericPanel<InventoryPanel>.instance.activeTool != null) {
+        Debug.Log ("activeTool " + ( GenericPanel<InventoryPanel>.instance.activeTool.name ));
+      }
+      if (GenericPanel<InventoryPanel>.instance.activeToolIcon != null) {
+        Debug.Log ("tool_picked " + ( GenericPanel<InventoryPanel>.instance.activeToolIcon.name ));
+      }
+      if (GenericPanel<InventoryPanel>.instance.activeTool != null || GenericPanel<InventoryPanel>.instance.activeToolIcon != null || GenericPanel<InventoryPanel>.instance.tool_picked) {
+        return;
+      }
     }
 
     // begining of drag reset
