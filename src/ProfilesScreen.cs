@@ -85,6 +85,11 @@ public class ProfilesScreen : Screen
 
         m_btnOk.onMouseClick += delegate(MouseResponder btnOk) 
         {
+            if (_selectedIndex == -1)
+            {
+                return;
+            }
+
             Profile prevCurrent = Profiles.current;
             
             Profiles.SetCurrent(_lables[_selectedIndex].text);
