@@ -70,7 +70,8 @@ public class QuestScene : Scene
 
         if (Profiles.current != null && !(this is ZoomSceneTool))
             Profiles.current.lastLevel = name;
-		Profiles.current.Save();
+		if (Profiles.current != null)
+			Profiles.current.Save();
 		
 		Resources.UnloadUnusedAssets();
 
