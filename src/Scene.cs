@@ -1389,8 +1389,7 @@ public class Scene : Screen
     /// </summary>
     protected AnimatedFindToolTask AddRobotFindToolTask(string toolName, GameObject refObject, GameElement trigger, CompositionSequence animationForward, CompositionSequence animationBack, Action<Task> onComplete, Action onClick, Action onReturned, Vector2? scrollPosition = null)
     {
-        // _taskData captures the trigger before the fallback below, so with a null trigger the
-        // coroutines see null.
+        // _taskData captures the trigger before the fallback below and is updated after it.
         RobotTaskData _taskData = new RobotTaskData {
             animationForward = animationForward,
             animationReturn = animationBack,
@@ -1418,6 +1417,7 @@ public class Scene : Screen
             refObject = trigger.gameObject;
         }
         
+        _taskData.trigger = trigger;
         trigger.cursor = Cursor.Type.HandAnimated;
         AnimatedFindToolTask _task = new AnimatedFindToolTask(toolName, refObject, trigger);
         _task.onComplete += OnAnimatedToolFound;
@@ -2598,8 +2598,9 @@ public class Scene : Screen
     /// </summary>
     protected void SetScrollActive(bool active, bool scrollOnlyScale)
     {
-        // Set early so the branch below sees the new value. The false branch tests m_scrolled
-        // after this assignment, so it never runs.
+        // Set early so the branch below sees the new value. The false branch tests the value
+        // saved before this assignment.
+        bool _wasScrolled = m_scrolled;
         m_scrolled = active;
         if ((camera != null))
         {
@@ -2646,7 +2647,7 @@ public class Scene : Screen
                 AddTimer(5.0f, t => {GameState.Set(name + "_hide_scrolls", true); HideScrollIndicators(); });
             }
         }
-        else if (m_scrolled)
+        else if (_wasScrolled)
         {
             ScrolledView _scroller = gameObject.GetComponent<ScrolledView>();
             if ((_scroller != null))
