@@ -659,9 +659,9 @@ public class Scene_01_ho : SymbolHOScene
 
     public override Vector2? GlobalHintCandidate()
     {
-        // During step 103 the hint points at the box first and then at a key. Otherwise the base
+        // During step 104 the hint points at the box first and then at a key. Otherwise the base
         // hint logic applies.
-        if(!Tutorial.isComplete && Tutorial.currentStep == 103)
+        if(!Tutorial.isComplete && Tutorial.currentStep == 104)
         {
             if(m_openbox1.visible)
                 return m_openbox1.globalPos;
