@@ -75,6 +75,7 @@ public class Scene_01_princess_room_zone_main : QuestScene
     TutorialStep step16;
     TutorialStep step301;
     TutorialStep step101;
+    bool m_tutorialClickHandlersAdded;
 
     private List<string> randomMusic = new List<string>()
     {
@@ -728,6 +729,20 @@ public class Scene_01_princess_room_zone_main : QuestScene
             return;
         }// end if
         this.tutorial = Tutorial.instance;
+        if (this.step0 != null)
+        {
+            this.m_inputBlocker.onMouseClick -= this.step0.OnElementAction;
+            IngamePanel.instance.m_buttonGoals.onMouseClick -= this.step0.OnElementAction;
+            IngamePanel.instance.m_goalsWindow.onMouseClick -= this.step0.OnElementAction;
+            IngamePanel.instance.btnHint.onMouseClick -= this.step2.OnElementAction;
+            m_zonePowder.onMouseClick -= this.step3.OnElementAction;
+            IngamePanel.instance.m_buttonTransition.onMouseClick -= this.step6.OnElementAction;
+            m_zoneDoorBack.onMouseClick -= this.step7.OnElementAction;
+            m_inputBlocker.onMouseClick -= this.step14.OnElementAction;
+            m_zoneCandlestick.onMouseClick -= this.step15.OnElementAction;
+            IngamePanel.instance.m_buttonStrategyGuide.onMouseClick -= this.step301.OnElementAction;
+            m_zoneHO.onMouseClick -= this.step101.OnElementAction;
+        }// end if
         //step 0
         this.step0 = new TutorialStep();
         this.step0.number = 0;
@@ -832,7 +847,7 @@ public class Scene_01_princess_room_zone_main : QuestScene
         }// end if
 
         //step 2
-        TutorialStep step2 = new TutorialStep();
+        this.step2 = new TutorialStep();
         step2.number = 2;
         step2.actionText = "01_hint_click";
         step2.text = "01_hint";
@@ -877,7 +892,7 @@ public class Scene_01_princess_room_zone_main : QuestScene
         IngamePanel.instance.btnHint.onMouseClick += step2.OnElementAction;
 
         //step 3
-        TutorialStep step3 = new TutorialStep();
+        this.step3 = new TutorialStep();
         step3.number = 3;
         step3.actionText = "01_zoom_click";
         step3.text = "01_zoom";
@@ -904,7 +919,7 @@ public class Scene_01_princess_room_zone_main : QuestScene
         };
         m_zonePowder.onMouseClick += step3.OnElementAction;
 
-        var step6 = new TutorialStep();
+        this.step6 = new TutorialStep();
         step6.number = 6;
         step6.actionText = "01_eye_click";
         step6.text = "01_eye";
@@ -942,7 +957,7 @@ public class Scene_01_princess_room_zone_main : QuestScene
         };
 
         //step7
-        var step7 = new TutorialStep();
+        this.step7 = new TutorialStep();
         step7.number = 7;
         step7.actionText = "01_move_click";
         step7.text = "01_move";
@@ -980,7 +995,7 @@ public class Scene_01_princess_room_zone_main : QuestScene
 
         //step 13
         GameElement robotEnable = IngamePanel.instance.m_animationRobotEnable.GetChild("jimmy", false).GetComponent<GameElement>();
-        TutorialStep step13 = new TutorialStep();
+        this.step13 = new TutorialStep();
         step13.number = 13;
         step13.actionText = "01_take_jim_click";
         step13.text = "01_take_jim";
@@ -996,25 +1011,28 @@ public class Scene_01_princess_room_zone_main : QuestScene
                 element = robotEnable
             }
         };
-        robotEnable.onMouseClick += delegate(MouseResponder click) {
-            // SetIfNot returns true only on the first click, so the step-13 action fires once per
-            // save. The step is moved to whatever scene is current, since this panel button is
-            // reachable from any scene.
-            if (GameState.SetIfNot("01_action_added"))
-            {
-                UnityEngine.Debug.Log("screen = " + Scene.CurrentScene);
-                step13.visible = true;
-                step13.screen = Scene.CurrentScene;
-                step13.OnElementAction(robotEnable);
-            }// end if
-        };
+        if (!this.m_tutorialClickHandlersAdded)
+        {
+            robotEnable.onMouseClick += delegate(MouseResponder click) {
+                // SetIfNot returns true only on the first click, so the step-13 action fires once per
+                // save. The step is moved to whatever scene is current, since this panel button is
+                // reachable from any scene.
+                if (GameState.SetIfNot("01_action_added"))
+                {
+                    UnityEngine.Debug.Log("screen = " + Scene.CurrentScene);
+                    step13.visible = true;
+                    step13.screen = Scene.CurrentScene;
+                    step13.OnElementAction(robotEnable);
+                }// end if
+            };
+        }// end if
         step13.onFinish += delegate(TutorialStep step) {
             UnityEngine.Debug.Log("step 13 finish!!!");
             tutorial.ActivateStep(14);
         };
 
         //step 14
-        TutorialStep step14 = new TutorialStep();
+        this.step14 = new TutorialStep();
         step14.number = 14;
         step14.actionText = "01_jim_up_click";
         step14.text = "01_jim_up";
@@ -1039,7 +1057,7 @@ public class Scene_01_princess_room_zone_main : QuestScene
         };
 
         //step 15
-        var step15 = new TutorialStep();
+        this.step15 = new TutorialStep();
         step15.number = 15;
         step15.actionText = "01_jim_shield";
         step15.text = "01_jim_shield_click";
@@ -1065,7 +1083,7 @@ public class Scene_01_princess_room_zone_main : QuestScene
         };
 
         //step 16
-        var step16 = new TutorialStep();
+        this.step16 = new TutorialStep();
         step16.number = 16;
         step16.actionText = "01_jim_complete_click";
         step16.text = "01_jim_complete";
@@ -1082,10 +1100,14 @@ public class Scene_01_princess_room_zone_main : QuestScene
         };
         // This handler rebinds step 16 to the current scene on every click, unlike the plain
         // OnElementAction subscriptions used for the other steps.
-        m_inputBlocker.onMouseClick += delegate(MouseResponder click) {
-            step16.screen = Scene.CurrentScene;
-            step16.OnElementAction(m_inputBlocker);
-        };
+        if (!this.m_tutorialClickHandlersAdded)
+        {
+            m_inputBlocker.onMouseClick += delegate(MouseResponder click) {
+                step16.screen = Scene.CurrentScene;
+                step16.OnElementAction(m_inputBlocker);
+            };
+            this.m_tutorialClickHandlersAdded = true;
+        }// end if
         step16.onStart += delegate(TutorialStep step) {
             // The current step is forced to 16 so the robot-return handler sees it and keeps the
             // input blocker up.
@@ -1134,7 +1156,7 @@ public class Scene_01_princess_room_zone_main : QuestScene
         IngamePanel.instance.m_buttonStrategyGuide.onMouseClick += step301.OnElementAction;
 
         //step 101
-        var step101 = new TutorialStep();
+        this.step101 = new TutorialStep();
         step101.number = 101;
         step101.actionText = "01_zone_ho_click";
         step101.text = "01_zone_ho";
