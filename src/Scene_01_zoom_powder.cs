@@ -326,11 +326,12 @@ public class Scene_01_zoom_powder : ZoomSceneRound
 
 		tutorial.Start(this, true, ()=>{Debug.Log("started tutorial");});
 
-		// Below step 4 the tutorial is jumped to step 5.
+		// Below step 4 the tutorial is jumped to step 4.
 		if(Tutorial.currentStep<4 && !Tutorial.isComplete && tutorial!=null)
 		{
 			Debug.Log("activating step");
-			tutorial.ActivateStep(5);
+			Tutorial.currentStep = 4;
+			tutorial.ActivateStep(4);
 		}
 
 		// With step 4 already skipped nothing frees the responders, so a timer clears them after
