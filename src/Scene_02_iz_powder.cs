@@ -84,7 +84,7 @@ public class Scene_02_iz_powder : ZoomSceneTool
 
                     if (tutorial != null)
                     {
-                        Tutorial.currentStep = step;
+                        tutorial.RevertStep(step);
                     }
                     
                     Debug.Log("action, step = " + Tutorial.currentStep);
