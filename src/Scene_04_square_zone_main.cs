@@ -340,6 +340,22 @@ public class Scene_04_square_zone_main : QuestScene
 				m_animApplyHose.Rewind(forward: true);
 			}
 		}, Cursor.Type.Apply, enabledHint: false);
+		// One onFinish handler serves every click: the forward end starts the backwards playback,
+		// and the backwards end shows the click zone again.
+		bool gidrantBackwards = false;
+		m_animGidrantOpen.onFinish += delegate
+		{
+			if (!gidrantBackwards)
+			{
+				gidrantBackwards = true;
+				m_animGidrantOpen.PlayBackwards();
+			}
+			else
+			{
+				gidrantBackwards = false;
+				m_zoneClickFromOpen.Show();
+			}
+		};
 		m_zoneClickFromOpen.onMouseClick += delegate
 		{
 			// Deferred by 0.05 s so a click that applies the hose in the same frame sets ins_hose
@@ -351,16 +367,6 @@ public class Scene_04_square_zone_main : QuestScene
 					m_zoneClickFromOpen.Hide();
 					m_animGidrantOpen.Play();
 					AudioSystem.PlaySound("04/04_water_fail");
-					// Each click adds fresh onFinish handlers without removing the old ones, so
-					// the backwards playback and the re-show are chained through the same event.
-					m_animGidrantOpen.onFinish += delegate
-					{
-						m_animGidrantOpen.PlayBackwards();
-						m_animGidrantOpen.onFinish += delegate
-						{
-							m_zoneClickFromOpen.Show();
-						};
-					};
 				}
 			});
 		};
