@@ -239,9 +239,16 @@ public class Scene_06_channel_zone_main : QuestScene
 
 				// The live path ends with the same bridge and chain sprites as the restore path
 				// above.
+				m_bridgeUp.Hide();
+				m_bridgeUp_34.Hide();
+				m_chain3.Hide();
+				m_chain34.Hide();
+				m_chain2_34.Hide();
 				m_bridgeDown.Show();
 				if (!UI.wide)
 				{
+					m_bridgeDown_34.Show();
+					m_bridgeDown.Hide();
 					m_chain1_34.Show();
 					m_chain1.Hide();
 				}
