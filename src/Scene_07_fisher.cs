@@ -193,7 +193,7 @@ public class Scene_07_fisher: QuestScene
 						m_kidTurn.Hide();
 						m_kidTurnBack.Play();
 
-						m_kidTurnBack.onFinish += (finishBackwards)=>{
+						m_kidTurnBack.onFinish = (finishBackwards)=>{
 							m_kidIdle.ShowAndPlay();
 							m_kidTurnBack.StopAndHide();
 						};
@@ -219,7 +219,7 @@ public class Scene_07_fisher: QuestScene
 						m_kidTurn.Hide();
 						m_kidTurnBack.Play();
 
-						m_kidTurnBack.onFinish += (finishBackwards)=>{
+						m_kidTurnBack.onFinish = (finishBackwards)=>{
 							m_kidIdle.ShowAndPlay();
 							m_kidTurnBack.StopAndHide();
 						};
@@ -248,7 +248,7 @@ public class Scene_07_fisher: QuestScene
 						m_kidTurn.Hide();
 						m_kidTurnBack.Play();
 
-						m_kidTurnBack.onFinish += (finishBackwards)=>{
+						m_kidTurnBack.onFinish = (finishBackwards)=>{
 							m_kidIdle.ShowAndPlay();
 							m_kidTurnBack.StopAndHide();
 							m_inputBlocker.Hide();
@@ -276,7 +276,7 @@ public class Scene_07_fisher: QuestScene
 						m_kidTurn.Hide();
 						m_kidTurnBack.Play();
 
-						m_kidTurnBack.onFinish += (finishBackwards)=>{
+						m_kidTurnBack.onFinish = (finishBackwards)=>{
 							m_kidIdle.ShowAndPlay();
 							m_kidTurnBack.StopAndHide();
 							m_inputBlocker.Hide();
@@ -302,7 +302,7 @@ public class Scene_07_fisher: QuestScene
 						m_kidTurn.Hide();
 						m_kidTurnBack.Play();
 
-						m_kidTurnBack.onFinish += (finishBackwards)=>{
+						m_kidTurnBack.onFinish = (finishBackwards)=>{
 							m_kidIdle.ShowAndPlay();
 							m_kidTurnBack.StopAndHide();
 							m_inputBlocker.Hide();
@@ -468,7 +468,7 @@ public class Scene_07_fisher: QuestScene
 				m_kidIdle.StopAndHide();
 				m_kidTurn.ShowAndPlay();
 				
-					m_kidTurn.onFinish += finish => {
+					m_kidTurn.onFinish = finish => {
 						Movie movie = PlayMovie( "07_kid_talk_5", 2.1f, "07_kid_talk_5.srt", ()=>{
 							PlayVoice("07/07_kid_talk_5_voice");
 						});
@@ -482,7 +482,7 @@ public class Scene_07_fisher: QuestScene
 							m_kidTurn.Hide();
 							m_kidTurnBack.Play();
 
-							m_kidTurnBack.onFinish += (finishBackwards)=>{
+							m_kidTurnBack.onFinish = (finishBackwards)=>{
 								m_kidIdle.ShowAndPlay();
 								m_kidTurnBack.StopAndHide();
 
