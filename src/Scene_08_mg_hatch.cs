@@ -323,10 +323,10 @@ public class Scene_08_mg_hatch : MinigameScene
     }
 
     /// <summary>
-    /// Projects point onto the line through start and end, then clamps by x to the segment ends.
+    /// Projects point onto the line through start and end, then clamps to the segment ends by x,
+    /// or by y when the segment is steeper than diagonal.
     /// Example: start (0,0), end (100,0), point (40,30) gives (40,0); point (150,30) gives (100,0).
-    /// Clamping by x alone leaves a vertical segment unclamped, and start equal to end divides by
-    /// zero.
+    /// Start equal to end divides by zero.
     /// </summary>
     Vector2 GoToLine(Vector2 start, Vector2 end, Vector2 point)
     {
@@ -341,14 +341,15 @@ public class Scene_08_mg_hatch : MinigameScene
         ret.y = C / ret.y;
         Vector2 ps = start;
         Vector2 pe = end;
-        if (start.x > end.x)
+        bool byX = Mathf.Abs(start.x - end.x) >= Mathf.Abs(start.y - end.y);
+        if (byX ? start.x > end.x : start.y > end.y)
         {
             ps = end;
             pe = start;
         }
-        if (ret.x < ps.x)
+        if (byX ? ret.x < ps.x : ret.y < ps.y)
             return ps;
-        if (ret.x > pe.x)
+        if (byX ? ret.x > pe.x : ret.y > pe.y)
             return pe;
         return ret;
     }
