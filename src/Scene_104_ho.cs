@@ -260,6 +260,7 @@ using System;
 				// Only here, or in validation, does the acrobat become clickable.
 				m_akrobatPoyavlenie5.onFinish += delegate(CompositionSequence finish) 
 				{
+					m_hoAkrobat[0].Show();
 					m_hoAkrobat[0].ignoreMouse = false;
 				};
 			
