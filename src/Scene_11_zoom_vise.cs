@@ -140,14 +140,22 @@ public class Scene_11_zoom_vise : ZoomSceneTall
             {
                 m_broomSawing7.Show();
                 m_broomSawing7.Rewind(true);
-                ToolFoundScreen.Show(Tools.Add("11_broom_pieces"), finish =>
+                if (!Tools.Have("11_broom_pieces"))
                 {
-                    InventoryPanel.Reload();
-                    // Only the restore path asks the tower to revalidate, which it does on its
-                    // next update.
+                    ToolFoundScreen.Show(Tools.Add("11_broom_pieces"), finish =>
+                    {
+                        InventoryPanel.Reload();
+                        // Only the restore path asks the tower to revalidate, which it does on its
+                        // next update.
+                        GameState.Set("11_zoom_vise_need_to_validate_loc");
+                        Disable();
+                    });
+                }
+                else
+                {
                     GameState.Set("11_zoom_vise_need_to_validate_loc");
                     Disable();
-                });
+                }
             }
         },false);
     }
