@@ -283,7 +283,10 @@ public class Scene_12_zoom_CS : QuestScene
 		{
 			GameState.SetIfNot ("robot_in_panel", true);
 			RobotAssistant.SetState(RobotAssistant.State.Deactive);
-			IngamePanel.instance.ShowRobotAssistant();
+			if (IngamePanel.instance != null)
+			{
+				IngamePanel.instance.ShowRobotAssistant();
+			}
 			RobotAssistant.ShowBackLightIfNeeded (this);
 			m_JimInventar134.StopAndHide();
 			m_JimInventar17.StopAndHide();
