@@ -51,6 +51,7 @@ public class Scene_13_pier : QuestScene {
 	[SerializeField] private CompositionSequence m_jimmiPodletKBuyki34;
 	[SerializeField] private CompositionSequence m_jimmyUletOtBuyka34;
 	[SerializeField] private CompositionSequence m_vibuh;
+	private bool m_explosionStarted;
 
 
 	public override void Awake() {
@@ -277,7 +278,8 @@ public class Scene_13_pier : QuestScene {
 
 		// The explosion waits 0.5 s and runs only until its flag is set, and the passage stays
 		// hidden until it ends.
-		if(GameState.Has("14_zoom_jar_incerted") && !GameState.Has(GS_BOMB_EXPL)){
+		if(GameState.Has("14_zoom_jar_incerted") && !GameState.Has(GS_BOMB_EXPL) && !m_explosionStarted){
+			m_explosionStarted = true;
 			m_zonePortalRockPassage.Hide();
 			Debug.Log("explosion_started");
 			AddTimer(0.5f, timer => {
