@@ -133,7 +133,7 @@ public class Scene_14_zoom_grille : ZoomSceneRound
           
         }, false);
 
-        // m_zoneValve is shown only while the grille is off and the rust is not; once
+        // m_zoneValve is shown only while the grille is off; once
         // GS_VALVE_CLICK is set, ValidateLayers hides it again.
         AddTriggerTask(m_zoneValve, task => { 
            
@@ -192,11 +192,14 @@ public class Scene_14_zoom_grille : ZoomSceneRound
     {
         base.ValidateLayers();
 
-        // Both the valve zone and the rusty valve zone appear together once the grille is off and
+        // The valve zone appears once the grille is off; the rusty valve zone appears then too,
         // until the grease is applied.
-        if (GameState.Has(GS_GRILL_IS_OFF) && !GameState.Has(GS_RUST_IS_OFF))
+        if (GameState.Has(GS_GRILL_IS_OFF) && !GameState.Has(GS_VALVE_CLICK))
         {
             m_zoneValve.Show();
+        }
+        if (GameState.Has(GS_GRILL_IS_OFF) && !GameState.Has(GS_RUST_IS_OFF))
+        {
             Debug.Log("ручка вентиля запуталась");
 
             m_zoneValveRusty.Show();
