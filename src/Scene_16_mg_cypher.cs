@@ -193,12 +193,18 @@ public class Scene_16_mg_cypher : MinigameScene
     }
 
     /// <summary>
-    /// Skip places both cards, and the second one triggers the win.
+    /// Skip places each card not yet placed, and the last one placed triggers the win.
     /// </summary>
     public override void OnSkip()
     {
-        IsWin(m_layerD_1, WI_POS_1, m_animNumber_1, true);
-        IsWin(m_layerD_2, WI_POS_2, m_animNumber_2, true);        
+        if (m_layerD_1.onMouseDown != null)
+        {
+            IsWin(m_layerD_1, WI_POS_1, m_animNumber_1, true);
+        }
+        if (m_layerD_2.onMouseDown != null)
+        {
+            IsWin(m_layerD_2, WI_POS_2, m_animNumber_2, true);
+        }
     }
 
 
