@@ -251,9 +251,11 @@ public class Scene_16_phone : QuestScene
 		base.OnLeave();
 		// Runs after base.OnLeave, so the pirate call counts as done once the player leaves after
 		// dialling and is not replayed on return.
-		if (GameState.Has("16_zoom_phone_number_entered"))
+		if (GameState.Has("16_zoom_phone_number_entered") && GameState.Has(GS_PIRATE_TALK) == false)
 		{
+			AudioSystem.StopSound("16/16_phone_stage_sound");
 			GameState.SetIfNot(GS_PIRATE_TALK);
+			if (IngamePanel.instance != null) IngamePanel.instance.CompleteGoal(8, 1);
 		}
 	}
 
