@@ -187,6 +187,7 @@ public class Scene_19_zoom_banch : ZoomSceneTall
                 {
                     m_drillAction5.Rewind(true);
 
+                    if (!GameState.Has(GS_DETENT_UP))
                     ToolFoundScreen.Show(Tools.Add("20_detent"),
 
                         delegate (ToolFoundScreen tfs)
@@ -212,13 +213,16 @@ public class Scene_19_zoom_banch : ZoomSceneTall
             Disable();
         }
 
-        // With the generator running, the billet slot and the stop zone become usable, and the
-        // unpowered button is hidden.
+        // With the generator running, the billet slot and the stop zone become usable until the
+        // billet is in place, and the unpowered button is hidden.
         if (GameState.Has("19_smithy_generator_work"))
         {
-            m_zoneApplyBillet.Show();
+            if (!GameState.Has(GS_BILLET_DOWN) || GameState.Has(GS_DETENT_UP))
+            {
+                m_zoneApplyBillet.Show();
 
-            m_zoneClickStop.Show();
+                m_zoneClickStop.Show();
+            }
             Debug.Log("button stop vkl");
 
             m_zoneButton.Hide();
