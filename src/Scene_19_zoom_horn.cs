@@ -277,7 +277,8 @@ public class Scene_19_zoom_horn : ZoomSceneTall
         if (GameState.Has(GS_KEROSINE_OK))
             if (GameState.Has(GS_IRON_IN_BOWLER))
             {
-                if (!GameState.Has(GS_HORN_IS_READY))
+                m_zoneApplyMatches2.Hide();
+                if (!GameState.Has(GS_HORN_IS_ON_FIRE))
                 {
                     Debug.Log("fire_whith_metall");
                     m_zoneApplyMatches.Show();
