@@ -40,6 +40,9 @@ public class Scene_20_tower : QuestScene
     public const string GS_BOARD_FINDED = "20_tower_board_finded";
     public const string GS_RIGHT_CAPSTAN_DETENT_BROKEN = "20_tower_right_capstan_detent_broken";
 
+    private bool m_rightCapstanRollingBack;
+    private bool m_rightCapstanFinishAdded;
+
     /// <summary>
     /// The road link and the later zones start hidden and are revealed only by the capstan tasks.
     /// </summary>
@@ -152,18 +155,27 @@ public class Scene_20_tower : QuestScene
                     delegate (Timer timer)
                     {
                         m_Doska2CloseOpen4.Stop();
+                        m_rightCapstanRollingBack = true;
                         m_Doska2CloseOpen4.PlayBackwards();
 
-                        // This finish handler is added on every failed attempt and never removed,
-                        // so the handlers pile up on repeated clicks.
-                        m_Doska2CloseOpen4.onFinish +=
+                        // This finish handler is added once and acts only when the roll back ends.
+                        if (!m_rightCapstanFinishAdded)
+                        {
+                            m_rightCapstanFinishAdded = true;
+                            m_Doska2CloseOpen4.onFinish +=
 
-                            delegate (CompositionSequence fin2)
-                            {
-                                m_Doska2CloseOpen4.Stop();
-                                m_Doska2CloseOpen4.Rewind(false);
-                                m_zoneRightCapstan2.Show();
-                            };
+                                delegate (CompositionSequence fin2)
+                                {
+                                    if (!m_rightCapstanRollingBack)
+                                    {
+                                        return;
+                                    }
+                                    m_rightCapstanRollingBack = false;
+                                    m_Doska2CloseOpen4.Stop();
+                                    m_Doska2CloseOpen4.Rewind(false);
+                                    m_zoneRightCapstan2.Show();
+                                };
+                        }
 
                         if (IngamePanel.instance != null)
                         {
