@@ -256,6 +256,7 @@ public class Scene_22_entrance_base : QuestScene
 				// This is the only lever handler that re-runs ValidateLayers, and it does so
 				// before the direction flips.
 				ValidateLayers();
+				m_zoneLeverParBezDosok.Hide();
 				m_pointer = !m_pointer;
 				});
 		// Lever with boards and no steam: the vehicle moves but the hatch stays shut.
