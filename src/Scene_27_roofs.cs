@@ -92,7 +92,6 @@ public const string GS_SPOOL_APPLY = "27_bow_spool_apply";
         AddTriggerTask(m_zoneShoot, task=>{
 
             m_zoneShoot.Hide();
-            m_zonePull.Show();
             m_zoneBridgeTip.Hide();
             // Completed tasks replay on reload: rewind to the end state instead of animating, with
             // the same layer result.
@@ -107,6 +106,7 @@ public const string GS_SPOOL_APPLY = "27_bow_spool_apply";
                 m_povorot3.Show();
                 m_povorot3.Stop();
                 m_povorot3.Rewind(false);
+                m_zonePull.Show();
                 };
             }
             else
@@ -116,6 +116,7 @@ public const string GS_SPOOL_APPLY = "27_bow_spool_apply";
                 m_povorot3.Show();
                 m_povorot3.Stop();
                 m_povorot3.Rewind(false);
+                m_zonePull.Show();
             }
         });
 
