@@ -58,13 +58,13 @@ public class Scene_28_zoom_pipes : ZoomSceneTall	// zoom view
 	}
 
 	/// <summary>
-	/// Finishes when the count hits 5, meaning six zones if all callbacks only count fresh
+	/// Finishes when the count reaches the number of clamp zones, if all callbacks only count fresh
 	/// installs; the clamp tool is dropped and reset to state 0 and the secret mini-game hint is
 	/// enabled.
 	/// </summary>
 	void Check()
 	{
-		if(m_toolIndex == 5) 
+		if(m_toolIndex == m_zonesClamp.Length) 
 		{
 			GameState.SetIfNot("28_zoom_pipes_steam_stopped");
 			AudioSystem.StopSound("28/28_steam_idle");
