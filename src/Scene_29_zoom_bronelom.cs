@@ -113,9 +113,11 @@ public class Scene_29_zoom_bronelom : MinigameScene
 
             Sprite item = items[i];
             var mgItem = item.GetComponent<mg_05_item>();
+            bool placed = false;
 
             item.onMouseDown = (clik) =>
             {
+                if (placed) return;
 
                 Debug.Log("item " + item.name);
 
@@ -159,6 +161,8 @@ public class Scene_29_zoom_bronelom : MinigameScene
                             AudioSystem.PlaySound( "29/29_loc_robot_plecho_install");
                         }
 
+                        if (placed) return true;
+                        placed = true;
                         count++;
                         Debug.Log(count);
                         if (count == items.Length)
