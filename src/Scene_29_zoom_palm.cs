@@ -82,11 +82,18 @@ public class Scene_29_zoom_palm : ZoomSceneRound
                 GameState.SetIfNot(GS_PALM_RESIN_PICKED);
                 // The pipette is added as a resin-filled tool before the zoom closes, once the
                 // found screen is dismissed.
+                if (!task.complete)
+                {
                 ToolFoundScreen.Show(Tools.Add("29_resin_pipetka"), delegate(ToolFoundScreen taskresin)
                 {
                     InventoryPanel.Reload();
                     Disable();
                 });
+                }
+                else
+                {
+                    Disable();
+                }
 
             });
 
