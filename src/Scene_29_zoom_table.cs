@@ -114,9 +114,12 @@ public class Scene_29_zoom_table : ZoomSceneWide
             {
                 m_Close2.Rewind();
                 m_Ieroglifi1.Rewind();
-                ToolFoundScreen.Show(Tools.Add("29_hierogrif_code"));
-                GameState.SetIfNot(GS_TABLE_HIEROGRIF_CODE);
-                InventoryPanel.Reload();
+                if (!GameState.Has(GS_TABLE_HIEROGRIF_CODE))
+                {
+                    ToolFoundScreen.Show(Tools.Add("29_hierogrif_code"));
+                    GameState.SetIfNot(GS_TABLE_HIEROGRIF_CODE);
+                    InventoryPanel.Reload();
+                }
                 ValidateLayers();
             }
 
