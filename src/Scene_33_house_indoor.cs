@@ -433,7 +433,7 @@ public class Scene_33_house_indoor : QuestScene
 		// Plays the opening door only while the sleeping powder is not yet owned. The onFinish
 		// handler sets GS_DOORS_OPENED, and after that the next block restores the door without
 		// replaying it.
-		if (GameState.Has("33_zoom_door_opened") && !Tools.Have("33_sleeping_powder"))
+		if (GameState.Has("33_zoom_door_opened") && !Tools.Have("33_sleeping_powder") && !GameState.Has(GS_DOORS_OPENED))
 		{
 			m_kvadrat0002111247.Show();
 			//проигрываем видео
@@ -454,8 +454,7 @@ public class Scene_33_house_indoor : QuestScene
 
 		}
 
-		// Restore path. Both this block and the one above can run in the same call while the
-		// powder is missing, and then this block snaps the door to 2.0 s.
+		// Restore path. This block snaps the door to 2.0 s once GS_DOORS_OPENED is set.
 		if (GameState.Has("33_zoom_door_opened") && GameState.Has(GS_DOORS_OPENED))
 		{
 			m_dverOpen1.Show();
