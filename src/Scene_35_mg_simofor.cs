@@ -351,7 +351,7 @@ public class Scene_35_mg_simofor : MinigameScene
 							}
 						}
 
-						if(com_1 && com_2 && com_3)
+						if(com_1 && com_2 && com_3 && !GameState.Has("35_mg_simafor_second_win_com"))
 						{
 							GameState.SetIfNot("35_mg_simafor_second_win_com", true);
 							Debug.Log("WINNNN!!!!!!!");
