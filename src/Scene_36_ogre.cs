@@ -134,6 +134,7 @@ public class Scene_36_ogre : QuestScene
 
     private ApplyToolTask m_fireBucketTask;
     private ApplyToolTask m_fireOgreTask;
+    private bool m_pharionReleaseStarted;
 
     #region Unity
     public override void Awake()
@@ -521,10 +522,11 @@ public class Scene_36_ogre : QuestScene
         if (GameState.Has("mg_22_sun_started")) m_plita1.Hide();
 
         // The mini-game is solved but the prisoner is not yet freed. After a one-second delay, the
-        // grate glow fades, the release dialog plays, and GS_PHARION_FREE is set when it ends. Any
-        // ValidateLayers call before the movie finishes schedules this again.
-        if (GameState.Has("mg_22_sun_unlocked") && !GameState.Has(GS_PHARION_FREE))
+        // grate glow fades, the release dialog plays, and GS_PHARION_FREE is set when it ends. It
+        // is scheduled only once per scene visit.
+        if (GameState.Has("mg_22_sun_unlocked") && !GameState.Has(GS_PHARION_FREE) && !m_pharionReleaseStarted)
         {
+            m_pharionReleaseStarted = true;
             AddTimer(1, delegate
             {
                 m_GlowRewetka4.StopAndHide();
