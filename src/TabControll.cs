@@ -86,22 +86,26 @@ public class TabControll : MonoBehaviourEx
     }
 
     /// <summary>
-    /// Removing a page does not adjust m_selectedTabIndex, so the index can point at a different
-    /// page afterwards.
+    /// Removing a page adjusts m_selectedTabIndex so it keeps pointing at the same page, or sets it
+    /// to -1 when the selected page itself is removed.
     /// </summary>
     public void RemoveAt(int index) 
     {
         m_pages.RemoveAt(index);
+        if (m_selectedTabIndex == index) m_selectedTabIndex = -1;
+        else if (m_selectedTabIndex > index) m_selectedTabIndex--;
     }
 
     public void Remove(TabPage tabPage)
     {
-        m_pages.Remove(tabPage);
+        int i = m_pages.IndexOf(tabPage);
+        if (i >= 0) RemoveAt(i);
     }
 
     public void Remove(string tabPageName)
     {
-        m_pages.Remove(m_pages.Find(tab => tab.name == tabPageName));
+        int i = m_pages.FindIndex(tab => tab.name == tabPageName);
+        if (i >= 0) RemoveAt(i);
     }
 
     public int IndexOf(TabPage page) 
