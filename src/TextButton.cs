@@ -48,7 +48,7 @@ public class TextButton : Button
 			// text, and it is put back afterwards.
 			Quaternion rot = m_text.transform.rotation;		
 			m_text.transform.rotation = Quaternion.identity;
-			float scaleHeight = sc.y,scaleWidth = sc.x;	
+			float scaleHeight = 1f,scaleWidth = 1f;	
 			bool changed = false;		
 			if (m_alignHeight>0) 
 			{			
@@ -131,6 +131,7 @@ public class TextButton : Button
     {
         base.OnWillRenderObject();
 
+        if (m_text == null) return;
         Color col = m_text.renderer.material.color;
         // Copies the button's alpha onto the caption each frame before it draws.
         col.a = this.renderer.sharedMaterial.color.a;
@@ -289,6 +290,7 @@ public class TextButton : Button
         txtBtn.height = height;
         txtBtn.hotSpot = hotSpot;
         txtBtn.framesCount = framesCount;        
+        txtBtn.rowsCount = rowsCount;
         txtBtn.frame = frame;
         txtBtn.FPS = FPS;
         txtBtn.gameObject.layer = this.gameObject.layer;
