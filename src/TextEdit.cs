@@ -150,13 +150,14 @@ public class TextEdit : MonoBehaviourEx
     void OnGUI()
     {
         Event e = Event.current;
-        if (e.type == EventType.KeyDown)
+        if (m_isFocused && e.type == EventType.KeyDown)
         {
             if (e.character == '\b')
                 InputKey(KeyCode.Backspace);
             else
             if (char.IsLetterOrDigit(e.character) ||
                 char.IsSymbol(e.character) ||
+                char.IsPunctuation(e.character) ||
                 char.IsWhiteSpace(e.character))
                 InputChar(e.character);
             else
