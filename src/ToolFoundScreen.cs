@@ -28,6 +28,7 @@ public class ToolFoundScreen : Screen {
 
     private static Queue<ToolInfo> m_pendingTools = new Queue<ToolInfo>();
     private static Action<ToolFoundScreen> m_pendingCallback;
+    private static Queue<Action<ToolFoundScreen>> m_pendingCallbacks = new Queue<Action<ToolFoundScreen>>();
 
     public static bool invLocked = false;
     public static int pendingCount = 0;
@@ -52,12 +53,12 @@ public class ToolFoundScreen : Screen {
         // oldest one. An empty queue throws here rather than returning null, so the null check
         // below never catches that case.
         ToolInfo toolInfo = m_pendingTools.Dequeue();
+        m_pendingCallback = m_pendingCallbacks.Dequeue();
         if(toolInfo != null)
             Init(toolInfo);
 
-        // Only the most recent callback is kept, because every DoShow overwrites it. If two Shows
-        // run before a screen starts, the first screen gets the second callback and the second
-        // screen gets none.
+        // Callbacks are queued alongside the tools, so each screen gets the callback of the Show
+        // that queued its tool.
         if(m_pendingCallback != null) {
             onFinish += m_pendingCallback;
             m_pendingCallback = null;
@@ -81,7 +82,7 @@ public class ToolFoundScreen : Screen {
 
     private static void DoShow(Tool tool, int pieceID, Action<ToolFoundScreen> onFinishCallback) {
         m_pendingTools.Enqueue(new ToolInfo(tool, pieceID));
-        m_pendingCallback = onFinishCallback;
+        m_pendingCallbacks.Enqueue(onFinishCallback);
         // A positive delay applies to this one load only and is then reset to -1. Later Shows
         // without a delay therefore load the screen at once.
         if(m_showDelay > 0) {
@@ -128,6 +129,7 @@ public class ToolFoundScreen : Screen {
         // or start the flight twice.
         m_fade.ignoreMouse = true;
         m_zoneClose.ignoreMouse = true;
+        m_btOk.ignoreMouse = true;
 
         if(m_screenStack != null)
             m_screenStack.Pop(this);
@@ -200,15 +202,15 @@ public class ToolFoundScreen : Screen {
     }
     
     public static void FlyToPanel(GameElement obj, string toolName, Action<ToolFoundScreen> onFinishCallback) {
-        // pendingCount counts flights in progress so the panel closes only after the last one.
+        // pendingCount counts flights in progress to the panel so it closes only after the last one.
         // Each flight keeps the panel open for 0.75 s plus 1.3 s, that is 2.05 s. A flight started
         // in the meantime stops the earlier timer from closing the panel.
-        pendingCount += 1;
         // This is the fallback target, used when there is no inventory panel.
         Vector3 targetPos = new Vector3(960, 50, -5750);
 		float totalTime = 0.75f;
 
         if(InventoryPanel.instance != null) {
+            pendingCount += 1;
             if(!InventoryPanel.instance.open)
                 InventoryPanel.DoOpen();
             // GetPosForTool always sets targetPos when the panel exists. It returns true only when
