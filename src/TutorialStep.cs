@@ -47,7 +47,8 @@ public class TutorialStep
     public TutorialStep()
     {
         visible = false;
-        skipped = false;
+        if (!GameState.Has("tutorial_step_" + number + "_is_skipped"))
+            skipped = false;
         number = 0;
     }
 
@@ -177,7 +178,7 @@ public class TutorialStep
                      CheckCompleteness();
                 RunAction(obj);
             }
-            else if (obj.element == null)
+            else if (obj.element == null && !obj.alredyUsed)
             {
                 obj.alredyUsed = true;
                 GameState.SetIfNot(GetGameStateName(obj), true);
