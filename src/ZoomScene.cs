@@ -324,8 +324,10 @@ public class ZoomScene : Scene
                     && !(task as ApplyToolTask).trigger.ignoreMouse 
                     && Tools.GetAllAliveNames().Contains((task as ApplyToolTask).toolName)) {
                     
-                    // GetResponderByName may return null here, and it is not checked before use.
-                    triggers.Add(GetResponderByName(it.Key));
+                    // GetResponderByName may return null here; such keys are skipped.
+                    MouseResponder found = GetResponderByName(it.Key);
+                    if (found != null)
+                        triggers.Add(found);
                     break;
                 }
             }
