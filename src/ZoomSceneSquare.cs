@@ -4,12 +4,11 @@ public class ZoomSceneSquare : ZoomScene
 {
     RenderTexture m_renderTexture;
     protected Point m_zoomSize = new Point(640, 480);
-    public ZoomSceneSquare() : base() {}
+    public ZoomSceneSquare() : base() { offset = new Vector2(0, 100); }
     public override void Awake()
     {
-        // offset is set before base.Awake, which reads nothing from it, and before the camera and
-        // window positions computed below.
-        offset = new Vector2(0, 100);
+        // offset defaults in the constructor, so a subclass may set its own before calling this
+        // Awake; it is read by the camera and window positions computed below.
         base.Awake();
         // zoomSize is virtual, so subclasses change the size here; the field initializer is only a
         // default.
