@@ -47,10 +47,9 @@ public class ZoomedScreen: MonoBehaviourEx
             m_startPos = transform.localPosition;
             Vector2 firstFingerPosition = Input.touchPositions[0];
             Vector2 secondFingerPosition = Input.touchPositions[1];
-            // This is min plus the span, which equals the max corner of the two touches rather
-            // than their midpoint.
-            m_zoomCenter = new Vector2(Mathf.Min(firstFingerPosition.x, secondFingerPosition.x) + (Mathf.Max(firstFingerPosition.x, secondFingerPosition.x) - Mathf.Min(firstFingerPosition.x, secondFingerPosition.x)),
-            Mathf.Min(firstFingerPosition.y, secondFingerPosition.y) + (Mathf.Max(firstFingerPosition.y, secondFingerPosition.y) - Mathf.Min(firstFingerPosition.y, secondFingerPosition.y)));
+            // This is min plus half the span, which equals the midpoint of the two touches.
+            m_zoomCenter = new Vector2(Mathf.Min(firstFingerPosition.x, secondFingerPosition.x) + (Mathf.Max(firstFingerPosition.x, secondFingerPosition.x) - Mathf.Min(firstFingerPosition.x, secondFingerPosition.x)) * 0.5f,
+            Mathf.Min(firstFingerPosition.y, secondFingerPosition.y) + (Mathf.Max(firstFingerPosition.y, secondFingerPosition.y) - Mathf.Min(firstFingerPosition.y, secondFingerPosition.y)) * 0.5f);
         }
 
         float factor, velocity;
@@ -104,8 +103,9 @@ public class ZoomedScreen: MonoBehaviourEx
         if (scaleFrom == scaleTo) return positionFrom;
         float minX = 0.0f;
         // Shrinking moves the position linearly toward zero: at scaleFrom 1.5, going to 1.0 gives
-        // skX = 0.5 / 0.5 = 1, position 0. With scaleFrom equal to 1 this divides by zero.
+        // skX = 0.5 / 0.5 = 1, position 0. With scaleFrom equal to 1 the position is kept.
         float maxX = scaleFrom - 1;
+        if (maxX == minX) return positionFrom;
         float X = scaleFrom - scaleTo;
 
         float skX = 1.0f / (maxX - minX) * (X - minX);
