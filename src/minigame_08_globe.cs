@@ -274,10 +274,13 @@ public class minigame_08_globe : MinigameScene
                 // The clicked part lights at once even when it is wrong, so the player sees the
                 // click before the reset.
                 part.SwitchOn(true);
+                if (m_counter_right_parts >= m_win_combination.Length)
+                {
+                    return;
+                }
                 Debug.Log(m_win_combination[m_counter_right_parts]+" "+part.m_index+" "+m_counter_right_parts);
                 // A correct click is counted only after the book is open. The index grows with
-                // each correct pick, so after the last entry the next click reads past the end of
-                // the array.
+                // each correct pick, and once it reaches the last entry further clicks are ignored.
                 if (m_win_combination[m_counter_right_parts] == part.m_index && GameState.Has("02_zoom_book_open_book"))
                 {
                     m_counter_right_parts += 1;
