@@ -180,6 +180,9 @@ public class minigame_28_secret : MinigameScene
         {
             Debug.Log("puzz 0 complete");
             m_pazles[0].HideInstantly();
+            m_pazles[1].Show();
+            currentPazle = m_pazles[1];
+            OpenLock();
         }
 
         if (GameState.Has("28_mg_puzzle_1_complete"))
@@ -187,6 +190,10 @@ public class minigame_28_secret : MinigameScene
             Debug.Log("puzz 1 complete");
             m_pazles[0].HideInstantly();
             m_pazles[1].HideInstantly();
+            m_pazles[2].Show();
+            currentPazle = m_pazles[2];
+            OpenLock();
+            OpenLock();
         }
     }
 
