@@ -43,6 +43,8 @@ public class Scene_38_magic_machine : QuestScene
     [SerializeField]
     private CompositionSequence m_Anim_Lampa1;
 
+    private bool m_staffTaken;
+
     /// <summary>
     /// Everything that depends on progress starts hidden here; ValidateLayers then reveals what the
     /// saved flags allow.
@@ -89,6 +91,7 @@ public class Scene_38_magic_machine : QuestScene
         // restored. Then only the hiding is repeated, so the staff is not granted twice.
         AddApplyToolTask("38_gloves", m_zoneUseGloves, delegate(Task task)
         {
+            m_staffTaken = true;
             m_zoneUseGloves.Hide();
             m_posoh9.Hide();
             m_pribor1.Hide();
@@ -130,7 +133,10 @@ public class Scene_38_magic_machine : QuestScene
         {
             m_pribor1.StopAndHide();
             m_zoneStuffTip.Hide();
-            m_zoneUseGloves.Show();
+            if (!m_staffTaken)
+            {
+                m_zoneUseGloves.Show();
+            }
         }
         else if (GameState.Has("38_zoom_agregat_detail_insert"))
         {
