@@ -95,7 +95,8 @@ public class MinigameScene: Scene
         // key keeps the saved time.
         MinigamePanel.skipCooldown = MinigamePanel.s_skipCooldownTime;
 
-        Profiles.current.Save();
+        if (Profiles.current != null)
+            Profiles.current.Save();
 
         Resources.UnloadUnusedAssets();
 
