@@ -631,8 +631,8 @@ public class Scene_14_mg_coach : MinigameScene
     }
 
     /// <summary>
-    /// Projects mousePos onto the infinite line through start and end, then clamps by x to the
-    /// segment's ends. With start (0,0), end (100,0) and mouse (50,30): a = -5000, b = 0, squared
+    /// Projects mousePos onto the infinite line through start and end, then clamps by x (by y when
+    /// the segment is steeper than diagonal) to the segment's ends. With start (0,0), end (100,0) and mouse (50,30): a = -5000, b = 0, squared
     /// length 10000, giving (50,0). A mouse at (150,30) projects to x 150 and returns the right end
     /// (100,0). needToShiftMousePos is never read.
     /// </summary>
@@ -654,19 +654,19 @@ public class Scene_14_mg_coach : MinigameScene
 
         Vector2 _s = start;
         Vector2 _e = end;
-        if (start.x > end.x)
+        bool byX = Mathf.Abs(start.x - end.x) >= Mathf.Abs(start.y - end.y);
+        if (byX ? start.x > end.x : start.y > end.y)
         {
             _s = end;
             _e = start;
         }
 
-        // The clamp compares only x, so a vertical segment, where both ends share x, never clamps
-        // and can return a point past either end.
-        if (res.x < _s.x)
+        // The clamp compares x, or y when the segment is steeper than diagonal.
+        if (byX ? res.x < _s.x : res.y < _s.y)
         {
             return _s;
         }
-        if (res.x > _e.x)
+        if (byX ? res.x > _e.x : res.y > _e.y)
         {
             return _e;
         }
