@@ -228,7 +228,7 @@ public class Scene_05_mg_bronelom_consructor : MinigameScene
 					m_animWeldingMachine_2.onFinish += (finish2) =>
 					{
 						m_animWeldingMachine_2.Rewind();
-						if (GenericPanel<MinigamePanel>.instance != null)
+						if (GenericPanel<MinigamePanel>.instance != null && Profiles.current.options.showSkip)
 							GenericPanel<MinigamePanel>.instance.btnSkip.Show();
                         if (IngamePanel.instance != null)
                             IngamePanel.instance.btnHint.Show();
