@@ -104,6 +104,16 @@ public class HiddenObjectTests : GameTest
     [Fact]
     public void MinigameSkipWorksOnlyAfterItsCooldownAndOnceConfirmed()
     {
+        // With the mode's skip option off the panel shows no skip button.
+        Start("28_mg_secret");
+        Profiles.current.options.showSkip = false;
+        Profiles.Save();
+        Start("28_mg_secret");
+        Run("wait 5");
+        Assert.False(MinigamePanel.instance.btnSkip.visible);
+        Profiles.current.options.showSkip = true;
+        Profiles.Save();
+
         Start("28_mg_secret");
         Run("wait 5");
         Run("click m_skipButton", "wait 5");
@@ -115,6 +125,19 @@ public class HiddenObjectTests : GameTest
         Assert.True(GameState.Has("28_mg_secret_complete"));
         Assert.True(Tools.Have("28_perfocard"));
         Assert.Equal("tool_found_screen", App.screenStack.Top().name);
+        Assert.Empty(errors);
+    }
+
+    [Fact]
+    public void SecretMinigameEnteredAgainGoesOnWithThePuzzleAfterTheSolvedOnes()
+    {
+        Start("28_mg_secret");
+        GameState.Set("28_mg_puzzle_0_complete");
+        Profiles.Save();
+        Start("28_mg_secret");
+        Run("wait 60");
+        Assert.False(Element("m_pazles[0]").visible);
+        Assert.True(Element("m_pazles[1]").visible);
         Assert.Empty(errors);
     }
 

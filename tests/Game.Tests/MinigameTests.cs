@@ -95,6 +95,8 @@ public class MinigameTests : GameTest
         Assert.False(GameState.Has("08_mg_globe_solved"));
         Run("click m_parts[6]", "click m_parts[12]", "click m_parts[16]", "wait 60");
         Assert.True(GameState.Has("08_mg_globe_solved"));
+        // A country clicked after the win changes nothing.
+        Run("click m_parts[3]", "wait 15");
         Run("click m_zoneFindBluekey", "wait 30", "click m_btOk", "wait 100");
         Assert.True(Tools.Have("02_blue_key"));
         Assert.True(GameState.Has(minigame_08_globe.GS_ZOOM_CLOSE));

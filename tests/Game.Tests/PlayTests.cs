@@ -378,4 +378,52 @@ public class PlayTests : GameTest
         Assert.False(Scene.CurrentScene.GetObject<ActiveZone>("zone_takeDial").visible);
         Assert.Empty(errors);
     }
+
+    [Fact]
+    public void TheGrillesLeftValveStillTurnsWhenTheRustyOneWasGreasedFirst()
+    {
+        Play("14_rock_passage", Scene_14_zoom_grille.GS_GRILL_IS_OFF);
+        Give("13_grease");
+        Click("m_zoomGrid", 2);
+        Run("wait 30");
+        Take("13_grease");
+        Click("m_zoneValveRusty");
+        Run("wait 30", "click close_button", "wait 30");
+        Click("m_zoomGrid", 2);
+        Run("wait 30");
+        Click("m_zoneValve");
+        Run("wait 30");
+        Assert.True(GameState.Has(Scene_14_zoom_grille.GS_VALVE_CLICK));
+        Assert.Empty(errors);
+    }
+
+    [Fact]
+    public void ThePipesAreDoneOnlyWhenAClampStopsEachOfTheirSixLeaks()
+    {
+        Play("28_enterpot");
+        Give("28_clamp").piecesFound = 5;
+        Click("m_zoneZoomPipes", 2);
+        Run("wait 30");
+        for (int i = 0; i < 6; i++)
+        {
+            Assert.False(GameState.Has(Scene_28_zoom_pipes.GS_ENTERPOT_PIPES_FINISH));
+            Take("28_clamp");
+            Click("m_zonesClamp[" + i + "]");
+            Run("wait 10");
+            Assert.True(GameState.Has("28_zoom_pipes_clamp_" + i + "_installed"));
+        }
+        Assert.True(GameState.Has(Scene_28_zoom_pipes.GS_ENTERPOT_PIPES_FINISH));
+        Assert.Empty(errors);
+    }
+
+    [Fact]
+    public void TheBenchOpensAgainAfterTheDetentIsDrilledOutAndGivesItOnce()
+    {
+        Play("19_smithy", "19_zoom_banchm_zoneClickStart_trg", Scene_19_zoom_banch.GS_DETENT_UP, Scene_19_zoom_banch.GS_BILLET_DOWN, "19_smithy_generator_work");
+        Give("20_detent");
+        Click("m_zoomeBench", 2);
+        Run("wait 30");
+        Assert.Equal("19_zoom_banch", Top());
+        Assert.Empty(errors);
+    }
 }
