@@ -188,12 +188,12 @@ public class Scene_19_zoom_banch : ZoomSceneTall
                     m_drillAction5.Rewind(true);
 
                     if (!GameState.Has(GS_DETENT_UP))
-                    ToolFoundScreen.Show(Tools.Add("20_detent"),
+                        ToolFoundScreen.Show(Tools.Add("20_detent"),
 
-                        delegate (ToolFoundScreen tfs)
-                        {
-                            InventoryPanel.Reload(true);
-                        });
+                            delegate (ToolFoundScreen tfs)
+                            {
+                                InventoryPanel.Reload(true);
+                            });
                     GameState.SetIfNot(GS_DETENT_UP);
                     ValidateLayers();
                 }

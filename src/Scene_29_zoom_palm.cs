@@ -84,11 +84,11 @@ public class Scene_29_zoom_palm : ZoomSceneRound
                 // found screen is dismissed.
                 if (!task.complete)
                 {
-                ToolFoundScreen.Show(Tools.Add("29_resin_pipetka"), delegate(ToolFoundScreen taskresin)
-                {
-                    InventoryPanel.Reload();
-                    Disable();
-                });
+                    ToolFoundScreen.Show(Tools.Add("29_resin_pipetka"), delegate(ToolFoundScreen taskresin)
+                    {
+                        InventoryPanel.Reload();
+                        Disable();
+                    });
                 }
                 else
                 {
