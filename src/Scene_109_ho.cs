@@ -106,12 +106,11 @@ public class Scene_109_ho : MinigameScene
                 if (m_checkItem.Count>0)
                 {
                     AudioSystem.PlaySound("03/03_item_turn");
-                    foreach (Sprite temp2 in m_checkItem)
+                    foreach (Sprite checkedItem in m_checkItem)
                     {
-                        Sprite temp3 = temp2;
-                        temp3.GetComponent<mg_109_item>().HideLight();
-                        temp3.Show();
-                        temp3.ignoreMouse = false;
+                        checkedItem.GetComponent<mg_109_item>().HideLight();
+                        checkedItem.Show();
+                        checkedItem.ignoreMouse = false;
                     }
                     for (int i = 0; i < m_texts.Count; i++)
                     {

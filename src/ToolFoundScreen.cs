@@ -190,8 +190,7 @@ public class ToolFoundScreen : Screen {
 
         // A trail particle is attached one unit behind the flying object in z and removed by its
         // own timer when the flight ends.
-        UnityEngine.Object obj2 = Instantiate(Resources.Load("particles/ho_trail"), trObj.position, Quaternion.identity);
-        GameObject go = (GameObject)obj2;
+        GameObject go = (GameObject)Instantiate(Resources.Load("particles/ho_trail"), trObj.position, Quaternion.identity);
         go.transform.parent = trObj;
         go.transform.localPosition = new Vector3(0, 0, 1);
         go.transform.localScale = new Vector3(1, 1, 1);
@@ -259,8 +258,7 @@ public class ToolFoundScreen : Screen {
             GameObject.Destroy(obj.gameObject);
         });
 
-        UnityEngine.Object obj2 = Instantiate(Resources.Load("particles/ho_trail"), trObj.position, Quaternion.identity);
-        GameObject go = (GameObject)obj2;
+        GameObject go = (GameObject)Instantiate(Resources.Load("particles/ho_trail"), trObj.position, Quaternion.identity);
         go.transform.parent = trObj;
         go.transform.localPosition = new Vector3(0, 0, 1);
         go.transform.localScale = new Vector3(1, 1, 1);
