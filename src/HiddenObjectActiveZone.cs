@@ -271,12 +271,12 @@ public class HiddenObjectActiveZone
         get { return m_enabled; }
         set
         {
-            // Deactivation and closing happen before m_enabled is cleared, because Close returns
-            // early on a disabled zone.
+            // Closing and then deactivation happen before m_enabled is cleared, because Close
+            // returns early on a disabled or deactivated zone.
             if (!value)
             {
-                activated = false;
                 Close();
+                activated = false;
             }
 
             m_enabled = value;
