@@ -273,13 +273,13 @@ public class Minigame_04_fishs : MinigameScene
 				// Reuses the tool if already held so pieces accumulate on one entry.
 				Tool tool = Tools.Have("04_part_jim") ? Tools.Get("04_part_jim"): Tools.Add("04_part_jim");
 				
-				
+				// Counted with the eye's flag, before the found screen, so leaving mid-screen keeps it.
+				tool.piecesFound++;
 				
 				
 				
 				ToolFoundScreen.Show(tool, 
 					finish => {
-						tool.piecesFound++;
 						InventoryPanel.Reload(true);
 						
 						

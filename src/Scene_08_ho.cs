@@ -150,14 +150,13 @@ public class Scene_08_ho : SymbolHOScene
             // the existing tool instead of starting a new one.
             Tool statouetteTool = (!Tools.Have("06_statuette")) ? Tools.Add("06_statuette") : Tools.Get("06_statuette");
 
-            // The completion flag is set before the found screen appears, so leaving mid-screen
-            // still counts the scene as done.
+            // The completion flag and the piece are set before the found screen appears, so
+            // leaving mid-screen still counts the scene as done and keeps the piece.
             GameState.Set("08_ho_complete");
+            statouetteTool.piecesFound++;
             ToolFoundScreen.Show(statouetteTool, delegate(ToolFoundScreen finish)
             {
-                // The piece is counted only after the found screen is dismissed, then the
-                // inventory is reloaded to show it.
-                statouetteTool.piecesFound++;
+                // The inventory is reloaded to show the piece once the found screen is dismissed.
                 InventoryPanel.Reload(true);
                 // A 0.4 s delay comes before the scene switch, giving the inventory reload time to
                 // be seen.

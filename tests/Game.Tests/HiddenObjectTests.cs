@@ -72,6 +72,22 @@ public class HiddenObjectTests : GameTest
     }
 
     [Fact]
+    public void TheStatuettePieceIsKeptWhenTheGameClosesOnItsFoundScreen()
+    {
+        Start("08_ho");
+        GameState.Set("08_ho_Wheel_used");
+        Profiles.Save();
+        Start("08_ho");
+        Run("wait 5", "click m_zoneFindStatouette", "wait 5");
+        Assert.Equal("tool_found_screen", App.screenStack.Top().name);
+        Run("quit");
+        Start("08_fisher_house");
+        Assert.True(GameState.Has("08_ho_complete"));
+        Assert.Equal(1, Tools.Get("06_statuette").piecesFound);
+        Assert.Empty(errors);
+    }
+
+    [Fact]
     public void MinigameTurnsAPieceAQuarterAClickAndTheSolvedBoardCompletesIt()
     {
         Start("28_mg_secret");
