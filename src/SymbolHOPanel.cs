@@ -438,10 +438,10 @@ public class SymbolHOPanel : GenericPanel<SymbolHOPanel>
             }
             // When used items shrink the list, the window is pulled back so that Max is the last
             // index again, e.g. capacity 8, window 2..9 and 9 items gives a shift of 1, so the
-            // window becomes 1..8.
-            if(m_currentItems.Count >= c_capacity && m_visiblePart.Max > m_currentItems.Count - 1)
+            // window becomes 1..8; with fewer items than slots it goes back to start at 0.
+            if(m_visiblePart.Min > 0 && m_visiblePart.Max > m_currentItems.Count - 1)
             {
-                m_visiblePart -= m_visiblePart.Max - (m_currentItems.Count - 1);
+                m_visiblePart -= Mathf.Min(m_visiblePart.Min, m_visiblePart.Max - (m_currentItems.Count - 1));
             }
 
             int count = 0;
@@ -492,9 +492,13 @@ public class SymbolHOSlot : Sprite
             {
                 if(m_itemIcon != null)
                 {
-                    GameObject.Destroy(m_itemIcon.gameObject);
+                    // The empty icon and every piece laid over it go, not only the last icon made.
+                    foreach (Sprite icon in GetComponentsInChildren<Sprite>())
+                        if (icon != this)
+                            GameObject.Destroy(icon.gameObject);
                     m_itemIcon = null;
                 }
+                GameObject.Destroy(m_titleObject);
                 m_item = value;
 
                 if (m_item != null)
