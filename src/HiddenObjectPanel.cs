@@ -33,6 +33,10 @@ public class HiddenObjectPanel : GenericPanel<HiddenObjectPanel> {
         m_bounds = new Rect(380, 50, 500, 150);
         m_collumns = 3;
         m_rows = 4;
+        if (s_pendingGridSize != null) {
+            m_collumns = s_pendingGridSize.Value.x;
+            m_rows = s_pendingGridSize.Value.y;
+        }
         m_ho_az_item_color = new Color(254f / 255, 242f / 255, 199f / 255);
         m_ho_az_item_color = new Color(4f / 255, 32f / 255, 242f / 255);
         HiddenObjectPanel.Hide();
