@@ -136,6 +136,9 @@ bool trueNumber;
                 m_zoneUseNumberCode.Hide();
                 m_layerCodeNumber.Show();
                 AudioSystem.PlaySound("25/25_insert_paper");
+                // Once the code has stopped the propeller the keypad stays closed.
+                if (GameState.Has(GS_CP_PROPELLER_STOPPED))
+                    return;
 
             foreach ( var number in m_numbers)
             {

@@ -181,6 +181,13 @@ public class PlayTests : GameTest
         foreach (string key in new[] { "Enter", "Enter", "Enter", "Enter", "1", "5", "8", "9" })
             Click(key == "Enter" ? "m_zoneNumEnter" : "zone_num_" + key);
         Assert.True(GameState.Has("25_zoom_pult_code_solved"));
+        // Opened again once the propeller has stopped, with the bobbin still there: no keypad.
+        Run("wait 60", "click close_button", "wait 40");
+        Click("m_zoneZoomPult", 2);
+        Run("wait 40");
+        Assert.True(GameState.Has(Scene_25_zoom_pult.GS_CP_PROPELLER_STOPPED));
+        Assert.False(Scene.CurrentScene.GetObject<GameElement>("zone_num_5").visible);
+        Assert.Equal(false, GameState.Get("mq_25_zoom_pult_need_to_enter_code"));
         Assert.Empty(errors);
     }
 
